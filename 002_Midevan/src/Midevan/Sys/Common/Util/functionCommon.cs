@@ -2,11 +2,8 @@ using System;
 using System.Xml;
 using System.IO;
 using System.Windows.Forms;
-using SelratoCommon.AP_Core;
-using Midevan.Sys.Common.DataBase;
 using System.Diagnostics;
 using Midevan.Sys.Common;
-using Midevan.Sys.Data;
 using Midevan.Sys.Log;
 namespace Midevan.Sys.Common.Util
 {
