@@ -6,7 +6,6 @@ namespace Example
     {
         static int Pdf(string[] args) { throw new NotImplementedException(); }
         static int Check(string[] args) { throw new NotImplementedException(); }
-        static int Html(string[] args) { throw new NotImplementedException(); }
         static int Merge(string[] args) { throw new NotImplementedException(); }
     }
 }

@@ -1,0 +1,9 @@
+using System;
+
+namespace Example
+{
+    partial class Program
+    {
+        static int Html(string[] args) { throw new NotImplementedException(); }
+    }
+}
