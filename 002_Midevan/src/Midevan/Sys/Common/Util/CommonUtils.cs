@@ -58,14 +58,14 @@ namespace Midevan.Sys.Common.Util
             try
             {
                 FileInfo info = new FileInfo(rarFilePath);
-                // Rar.exe is taken from the bin folder under the startup folder. It is quoted so
-                // that spaces in that path survive.
-                string rarEXE = "\"" + Application.StartupPath + "\\bin\\Rar.exe\"";
+                // Rar.exe is taken from the bin folder under the startup folder. It is not quoted:
+                // FileName is taken whole, so spaces in that path survive.
+                string rarEXE = Application.StartupPath + "\\bin\\Rar.exe";
                 // The target folder is created before Rar runs.
                 if (!Directory.Exists(unCompressDir)) Directory.CreateDirectory(unCompressDir);
                 // "x" extracts with stored paths, and -y answers every prompt with yes, so
                 // existing files are overwritten without asking.
-                string Arguments = "x \"" + info.FullName + "\" -y -ad \"" + unCompressDir + "\\\"";
+                string Arguments = "x \"" + info.FullName + "\" -y -ad \"" + unCompressDir + "\\\\\"";
                 ProcessStartInfo startInfo = new ProcessStartInfo();
                 startInfo.FileName = rarEXE;
                 startInfo.Arguments = Arguments;
@@ -98,7 +98,7 @@ namespace Midevan.Sys.Common.Util
             try
             {
                 FileInfo info = new FileInfo(rarFileName);
-                string rarEXE = "\"" + Application.StartupPath + "\\bin\\Rar.exe\"";
+                string rarEXE = Application.StartupPath + "\\bin\\Rar.exe";
                 // "a" creates the archive or adds to an existing one. -ep1 stores the file without
                 // its folder path. The archive's folder is not created here.
                 string Arguments = "a \"" + rarFileName + "\" \"" + compressFile + "\" -ep1";

@@ -18,7 +18,7 @@ namespace Midevan.Sys.Common.Util
 				if (!System.IO.Directory.Exists(toRarPath)) {System.IO.Directory.CreateDirectory(toRarPath);
                 }
 
-				string strRarName = "\"" + rarRunPath + "\"";
+				string strRarName = rarRunPath;
 				string strCmdContent;
 
 				// Quotes keep paths that contain spaces as single arguments. The archive is read
@@ -63,7 +63,7 @@ namespace Midevan.Sys.Common.Util
                 
                      File.Delete(rarName);
                    
-                string strRarName = "\"" + rarRunPath + "\"";
+                string strRarName = rarRunPath;
                 rarName = "\"" + rarName + ".rar\"";
                 fromRarPath = "\"" + fromRarPath + "\"";
                 string strCmdContent = "a " + rarName + " " + fromRarPath + " -y -ep -r -s- -k -rr ";
@@ -102,7 +102,7 @@ namespace Midevan.Sys.Common.Util
                 if (File.Exists(destfile))
                     File.Delete(destfile);
 
-                string strRarName = "\"" + rarRunPath + "\"";
+                string strRarName = rarRunPath;
                 rarName = "\"" + rarName + ".rar\"";
                 fromRarPath = "\"" + fromRarPath + "\"";
                 // -ep1 drops only the source folder from stored names, so files in subfolders keep
