@@ -21,9 +21,8 @@ namespace Midevan.Sys.Log
         public static void InitLogger()
         {
             string path = Application.StartupPath + @"\Log\";
-            // This is built exactly as GetDirectories reports the entries under path, since path
-            // ends in a backslash. That lets the string compare below match today's folder and
-            // keep it.
+            // The sweep below keeps today's folder by its name, since the form in which
+            // GetDirectories reports the entries under path differs between runtimes.
             string TodayPath = Application.StartupPath + @"\Log\" + DateTime.Now.ToString("yyyy-MM-dd");
             if (Directory.Exists(path))
             {
@@ -33,7 +32,7 @@ namespace Midevan.Sys.Log
                     // Every dated folder except today's is removed with its contents. A folder
                     // that cannot be deleted, for example because a file in it is in use, is left
                     // in place and the sweep goes on.
-                    if (dir != TodayPath)
+                    if (Path.GetFileName(dir) != DateTime.Now.ToString("yyyy-MM-dd"))
                     {
                         try
                         {
@@ -71,6 +70,7 @@ namespace Midevan.Sys.Log
             {
                 fileStream.Close();
                 fileStream.Dispose();
+                fileStream = null;
             }
         }
         public static void WriteInfoMessage(string ClassName,string MethodName,string InfoMessage)
