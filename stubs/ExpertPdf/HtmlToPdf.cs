@@ -6,9 +6,9 @@ namespace ExpertPdf.HtmlToPdf
 
     public enum PdfPageSize { A4 }
 
-    public enum PDFPageOrientation { Portrait, Landscape }
+    public enum PDFPageOrientation { Portrait }
 
-    public enum PdfCompressionLevel { NoCompression, Normal, Best }
+    public enum PdfCompressionLevel { Normal }
 
     public class PdfDocumentOptions
     {
