@@ -19,9 +19,10 @@ namespace NORMERIX.QdBusiness.NanJing
         private string currentTable;
         private DataTable infoModel;
         /// <summary>
-        /// Row-title prefix read by CompareTreeTable. It is instance state, so each section must
-        /// set it before calling CompareTreeTable: CompareWorkItems sets "清单" and CompareMeasures
-        /// sets "措施 ". The call order in CheckXML keeps each section with its own prefix.
+        /// Row-title prefixes read by CompareTreeTable, itemPrefix for items and titlePrefix for
+        /// headings. They are instance state, so each section must set them before calling
+        /// CompareTreeTable: CompareWorkItems sets "清单"/"分部 " and CompareMeasures sets
+        /// "措施 "/"标题 ". The call order in CheckXML keeps each section with its own prefixes.
         /// </summary>
         private string itemPrefix = "清单";
         private string titlePrefix = "分部";
@@ -90,7 +91,7 @@ namespace NORMERIX.QdBusiness.NanJing
                     // rows therefore sit deeper in the stack, and on flush the heading's row comes
                     // out before its children.
                     CompareTreeTable(child, match, itemKey, comFields, comCols);
-                    string itemTitle = string.Format("{0}{1}", itemPrefix, child.Attributes[keyAttr].Value);
+                    string itemTitle = string.Format("{0}{1}", titlePrefix, child.Attributes[keyAttr].Value);
                     if (currentComNode != null && match == null)
                     {
                         itemName = string.Empty;
@@ -196,7 +197,7 @@ namespace NORMERIX.QdBusiness.NanJing
             递归经存硬盘();
         }
         /// <summary>
-        /// Work items are a tree of QdBt headings and Qdmx items. This method resets itemPrefix,
+        /// Work items are a tree of QdBt headings and Qdmx items. This method resets the prefixes,
         /// which CompareMeasures may have changed for an earlier unit.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -517,9 +518,9 @@ namespace NORMERIX.QdBusiness.NanJing
                         if (取属性值(curDw.ChildNodes[i], "used") != "true")
                         {
                             itemName1 = "";
-                            if (preDw.ChildNodes[i] != null)
+                            if (curDw.ChildNodes[i] != null)
                             {
-                                itemName1 = preDw.ChildNodes[i].Attributes["Mc"].Value;
+                                itemName1 = curDw.ChildNodes[i].Attributes["Mc"].Value;
                             }
                             else
                             {
@@ -567,7 +568,7 @@ namespace NORMERIX.QdBusiness.NanJing
             {
                 curCs1Node = curDw.SelectSingleNode("Clzg");
             }
-            string[] fields2 = { "Xh", "RcjID", "Mc", "Dw", "Ggxh", "Dj", "Bz" };
+            string[] fields2 = { "Xh", "RcjId", "Mc", "Dw", "Ggxh", "Dj", "Bz" };
             string[] cols2 = { "序号", "资源ID", "名称", "单位", "规格型号", "单价", "备注" };
             CompareTable(preDw.SelectSingleNode("Clzg"), curCs1Node, "Clbh", fields2, cols2);
             递归经存硬盘();
@@ -577,7 +578,7 @@ namespace NORMERIX.QdBusiness.NanJing
             {
                 curCs1Node = curDw.SelectSingleNode("Zygczg");
             }
-            string[] fields3 = { "Xh", "Gcnr", "Je", "BZ" };
+            string[] fields3 = { "Xh", "Gcnr", "Je", "Bz" };
             string[] cols3 = { "序号", "工程内容", "金额", "备注" };
             CompareTable(preDw.SelectSingleNode("Zygczg"), curCs1Node, "Mc", fields3, cols3);
             递归经存硬盘();
