@@ -13,7 +13,7 @@ namespace QdPDFOcx
         bool IsSafeForScripting = true;
         bool IsSafeForInitializing = true;
         const string IID_IDispatch = "{00020400-0000-0000-C000-000000000046}";
-        const string IID_IDispatchEx = "{a6ef9860-c720-11d0-9337-00a0c90dcaa9}";
+        const string IID_IDispatchEx = "{A6EF9860-C720-11D0-9337-00A0C90DCAA9}";
         const string IID_IPersistStorage = "{0000010A-0000-0000-C000-000000000046}";
         const string IID_IPersistStream = "{00000109-0000-0000-C000-000000000046}";
         const string IID_IPersistPropertyBag = "{37D84F60-42CB-11CE-8135-00AA004BB851}";
@@ -28,7 +28,7 @@ namespace QdPDFOcx
         ref int pdwSupportedOptions, ref int pdwEnabledOptions)
         {
             int rtn = E_FAIL;
-            string strCLSID = riid.ToString("B");
+            string strCLSID = riid.ToString("B").ToUpper();
             pdwSupportedOptions = INTERFACESAFE_FOR_UNTRUSTED_CALLER | INTERFACESAFE_FOR_UNTRUSTED_DATA;
 
             switch (strCLSID)
@@ -61,7 +61,7 @@ namespace QdPDFOcx
         public int SetInterfaceSafetyOptions(ref Guid riid, int dwOptionSetMask, int dwEnabledOptions)
         {
             int rtn = E_FAIL;
-            string strCLSID = riid.ToString("B");
+            string strCLSID = riid.ToString("B").ToUpper();
 
             switch (strCLSID)
             {
