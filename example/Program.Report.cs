@@ -18,7 +18,7 @@ namespace Example
                 return 2;
             }
             bool ok = new QdPDF().ConvertBillPDF(args[1], args[2], args[3], int.Parse(args[4]), args.Length > 5 ? args[5] : null);
-            Console.WriteLine(ok);
+            Console.WriteLine(ok ? "true" : "false");
             return ok ? 0 : 1;
         }
 
@@ -32,7 +32,7 @@ namespace Example
                 Console.WriteLine("用法：Example check XML ERRXML");
                 return 2;
             }
-            Console.WriteLine(new QdPDF().CheckZBBill(args[1], args[2]));
+            Console.WriteLine(new QdPDF().CheckZBBill(args[1], args[2]) ? "true" : "false");
             return 0;
         }
 
