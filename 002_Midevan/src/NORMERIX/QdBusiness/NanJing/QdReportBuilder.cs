@@ -1830,7 +1830,7 @@ namespace NORMERIX.QdBusiness.NanJing
         /// </summary>
         public void Free()
         {
-            Marshal.ReleaseComObject(FCell);
+            if (Marshal.IsComObject(FCell)) Marshal.ReleaseComObject(FCell);
             System.GC.Collect();
         }
 
