@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using PdfSharpCore.Pdf;
+using PdfSharpCore.Pdf.IO;
 using QdPDFOcx;
 using Xunit;
 
@@ -24,6 +27,47 @@ namespace Tests
         private static string Data(string name)
         {
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "pdf", name);
+        }
+
+        /// <summary>
+        /// 一个 PDF：先是项目的报表，再是每个单位工程一个父书签“Dwgcmc（Dwgcbh）”，其下是它的报表
+        /// </summary>
+        [Fact]
+        public void ConvertBillPDF_OnePdfWithProjectReportsThenOneParentPerUnit()
+        {
+            string pdf = dir + "bill.pdf";
+
+            Assert.True(new QdPDF().ConvertBillPDF(Data("bill.xml"), pdf, dir + "temp" + Path.DirectorySeparatorChar, 1, ""));
+
+            using (PdfDocument doc = PdfReader.Open(pdf, PdfDocumentOpenMode.Import))
+            {
+                string[] titles = doc.Outlines.Select(o => o.Title).ToArray();
+                Assert.Equal(new[] { "工程量清单封面", "填表须知", "总说明", "工程项目清单", "土建（01）", "安装（02）" }, titles);
+                PdfOutline[] units = { doc.Outlines[4], doc.Outlines[5] };
+                Assert.Equal(11, units[0].Outlines.Count);
+                Assert.Equal("1.1分部分项工程量清单与计价表", units[0].Outlines[0].Title);
+                Assert.Equal("2.11发包人供应材料一览表", units[1].Outlines[10].Title);
+                // 每张报表一页，书签依次指向各自的页；总说明不打印，指向下一张报表
+                List<PdfOutline> marks = new List<PdfOutline>(doc.Outlines.Take(4));
+                marks.AddRange(units[0].Outlines);
+                marks.AddRange(units[1].Outlines);
+                Assert.Equal(25, doc.PageCount);
+                Assert.Equal(new[] { 0, 1, 2, 2 }.Concat(Enumerable.Range(3, 22)), marks.Select(o => PageOf(doc, o)));
+                Assert.Equal(3, PageOf(doc, units[0]));
+                Assert.Equal(14, PageOf(doc, units[1]));
+            }
+        }
+
+        private static int PageOf(PdfDocument doc, PdfOutline outline)
+        {
+            for (int i = 0; i < doc.PageCount; i++)
+            {
+                if (doc.Pages[i].Reference == outline.DestinationPage.Reference)
+                {
+                    return i;
+                }
+            }
+            return -1;
         }
 
         [Fact]
