@@ -57,6 +57,7 @@ namespace PdfXChangePrinter
                     }
                 }
             }
+            measure.Dispose();
             double tableWidth = 0;
             foreach (double width in widths)
             {
