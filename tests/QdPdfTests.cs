@@ -29,6 +29,8 @@ namespace Tests
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "pdf", name);
         }
 
+        private static readonly string Bill = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "report", "bill.xml");
+
         /// <summary>
         /// 一个 PDF：先是项目的报表，再是每个单位工程一个父书签“Dwgcmc（Dwgcbh）”，其下是它的报表
         /// </summary>
@@ -37,7 +39,7 @@ namespace Tests
         {
             string pdf = dir + "bill.pdf";
 
-            Assert.True(new QdPDF().ConvertBillPDF(Data("bill.xml"), pdf, dir + "temp" + Path.DirectorySeparatorChar, 1, ""));
+            Assert.True(new QdPDF().ConvertBillPDF(Bill, pdf, dir + "temp" + Path.DirectorySeparatorChar, 1, ""));
 
             using (PdfDocument doc = PdfReader.Open(pdf, PdfDocumentOpenMode.Import))
             {
@@ -55,6 +57,29 @@ namespace Tests
                 Assert.Equal(new[] { 0, 1, 2, 2 }.Concat(Enumerable.Range(3, 22)), marks.Select(o => PageOf(doc, o)));
                 Assert.Equal(3, PageOf(doc, units[0]));
                 Assert.Equal(14, PageOf(doc, units[1]));
+            }
+        }
+
+        /// <summary>
+        /// 有上一版 XML 时，变动的行在 PDF 中以红色印出；没有上一版时没有红字
+        /// </summary>
+        [Fact]
+        public void ConvertBillPDF_WithEarlierXml_ChangedRowsRed()
+        {
+            string earlier = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "report", "bill-pre.xml");
+
+            Assert.True(new QdPDF().ConvertBillPDF(Bill, dir + "new.pdf", dir + "t1" + Path.DirectorySeparatorChar, 2, earlier));
+            Assert.True(new QdPDF().ConvertBillPDF(Bill, dir + "plain.pdf", dir + "t2" + Path.DirectorySeparatorChar, 2, ""));
+
+            Assert.Contains(PageContents(dir + "new.pdf"), p => p.Contains("1 0 0 rg"));
+            Assert.DoesNotContain(PageContents(dir + "plain.pdf"), p => p.Contains("1 0 0 rg"));
+        }
+
+        private static List<string> PageContents(string pdf)
+        {
+            using (PdfDocument doc = PdfReader.Open(pdf, PdfDocumentOpenMode.Import))
+            {
+                return doc.Pages.Cast<PdfPage>().Select(p => System.Text.Encoding.ASCII.GetString(p.Contents.CreateSingleContent().Stream.UnfilteredValue)).ToList();
             }
         }
 

@@ -428,7 +428,7 @@ namespace CELL50Lib
         }
 
         /// <summary>
-        /// 把表页（第 1 行到最后一行，各列文字，被合并的单元格为空）交给 VirtualPrinter.Default 打印，
+        /// 把表页（第 1 行到最后一行，各列文字与文字颜色，被合并的单元格为空）交给 VirtualPrinter.Default 打印，
         /// 分页处为 SetRowPageBreak 所设行的前一行（rows 中的下标，从 0 起）。不支持预览（preview 不起作用）。
         /// 返回 0；没有默认打印机时返回 -1
         /// </summary>
@@ -439,20 +439,24 @@ namespace CELL50Lib
                 return -1;
             }
             string[][] texts = new string[rows.Count][];
+            int[][] colors = new int[rows.Count][];
             List<int> pageBreakRows = new List<int>();
             for (int r = 1; r <= rows.Count; r++)
             {
                 texts[r - 1] = new string[colCount];
+                colors[r - 1] = new int[colCount];
                 for (int c = 1; c <= colCount; c++)
                 {
-                    texts[r - 1][c - 1] = IsHidden(c, r) ? "" : rows[r - 1].Cells[c - 1].Text;
+                    CellItem item = rows[r - 1].Cells[c - 1];
+                    texts[r - 1][c - 1] = IsHidden(c, r) ? "" : item.Text;
+                    colors[r - 1][c - 1] = (item.Color >= 0 && item.Color < palette.Count) ? palette[item.Color] : -1;
                 }
                 if (rows[r - 1].PageBreak && r > 1)
                 {
                     pageBreakRows.Add(r - 2);
                 }
             }
-            VirtualPrinter.Default.Print(texts, pageBreakRows.ToArray());
+            VirtualPrinter.Default.Print(texts, colors, pageBreakRows.ToArray());
             return 0;
         }
     }

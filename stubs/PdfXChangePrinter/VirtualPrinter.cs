@@ -29,9 +29,10 @@ namespace PdfXChangePrinter
         private const double Padding = 3;
 
         /// <summary>
-        /// 接收一个打印作业：表页各行各列的文字（rows[i][j]），pageBreakRows 为其后分页的行号（0 起）
+        /// 接收一个打印作业：表页各行各列的文字（rows[i][j]）与文字颜色（colors[i][j]，RGB，-1 为黑色），
+        /// pageBreakRows 为其后分页的行号（0 起）
         /// </summary>
-        public void Print(string[][] rows, int[] pageBreakRows)
+        public void Print(string[][] rows, int[][] colors, int[] pageBreakRows)
         {
             PdfDocument document = new PdfDocument();
             XFont font = new XFont(FontName, FontSize, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
@@ -100,7 +101,7 @@ namespace PdfXChangePrinter
                 string[] row = rows[i];
                 if (IsSpanRow(row))
                 {
-                    gfx.DrawString(row[0], font, XBrushes.Black,
+                    gfx.DrawString(row[0], font, TextBrush(colors[i][0]),
                         new XRect(Margin, y, pageSize.Width - 2 * Margin, lineHeight), XStringFormats.Center);
                 }
                 else
@@ -110,7 +111,7 @@ namespace PdfXChangePrinter
                     {
                         if (!string.IsNullOrEmpty(row[j]))
                         {
-                            gfx.DrawString(row[j], font, XBrushes.Black,
+                            gfx.DrawString(row[j], font, TextBrush(colors[i][j]),
                                 new XRect(x + Padding * scale, y, widths[j] * scale, lineHeight), XStringFormats.CenterLeft);
                         }
                         x += widths[j] * scale;
@@ -137,6 +138,14 @@ namespace PdfXChangePrinter
             {
                 FileSaved(this, EventArgs.Empty);
             }
+        }
+
+        /// <summary>
+        /// 文字颜色（RGB，-1 为黑色）的画刷
+        /// </summary>
+        private static XBrush TextBrush(int rgb)
+        {
+            return rgb < 0 ? XBrushes.Black : new XSolidBrush(XColor.FromArgb(rgb >> 16, (rgb >> 8) & 0xFF, rgb & 0xFF));
         }
 
         /// <summary>
