@@ -24,6 +24,8 @@ namespace Tests
         private static string InitAndGetNewFile()
         {
             string[] before = Directory.Exists(TodayDir) ? Directory.GetFiles(TodayDir) : new string[0];
+            // 文件名精确到毫秒：与之前打开的日志错开
+            System.Threading.Thread.Sleep(5);
             OutputLog.InitLogger();
             return Directory.GetFiles(TodayDir).Except(before).Single();
         }
@@ -86,7 +88,6 @@ namespace Tests
             OutputLog.Dispose();
             InitAndGetNewFile();
             OutputLog.Dispose();
-            System.Threading.Thread.Sleep(5);
             string second = InitAndGetNewFile();
             OutputLog.WriteInfoMessage("C", "M", "再次打开");
             OutputLog.Dispose();
