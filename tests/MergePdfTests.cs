@@ -37,18 +37,6 @@ namespace Tests
             return file;
         }
 
-        private static int PageOf(PdfDocument doc, PdfOutline outline)
-        {
-            for (int i = 0; i < doc.PageCount; i++)
-            {
-                if (doc.Pages[i].Reference == outline.DestinationPage.Reference)
-                {
-                    return i;
-                }
-            }
-            return -1;
-        }
-
         [Fact]
         public void MergePdf_ListsFilesInOrderUnderOneBookmarkEach()
         {
@@ -64,9 +52,9 @@ namespace Tests
                 Assert.Equal(new[] { 300.0, 300.0, 400.0 }, new[] { doc.Pages[0].Width.Point, doc.Pages[1].Width.Point, doc.Pages[2].Width.Point });
                 Assert.Equal(2, doc.Outlines.Count);
                 Assert.Equal("封面", doc.Outlines[0].Title);
-                Assert.Equal(0, PageOf(doc, doc.Outlines[0]));
+                Assert.Equal(0, QdPdfTests.PageOf(doc, doc.Outlines[0]));
                 Assert.Equal("汇总表", doc.Outlines[1].Title);
-                Assert.Equal(2, PageOf(doc, doc.Outlines[1]));
+                Assert.Equal(2, QdPdfTests.PageOf(doc, doc.Outlines[1]));
             }
         }
 
@@ -92,14 +80,14 @@ namespace Tests
                 Assert.Equal(4, doc.PageCount);
                 Assert.Equal(new[] { "封面", "总说明", "土建（01）" }, new[] { doc.Outlines[0].Title, doc.Outlines[1].Title, doc.Outlines[2].Title });
                 Assert.Equal(3, doc.Outlines.Count);
-                Assert.Equal(1, PageOf(doc, doc.Outlines[1]));
+                Assert.Equal(1, QdPdfTests.PageOf(doc, doc.Outlines[1]));
                 PdfOutline project = doc.Outlines[2];
-                Assert.Equal(1, PageOf(doc, project));
+                Assert.Equal(1, QdPdfTests.PageOf(doc, project));
                 Assert.Equal(2, project.Outlines.Count);
                 Assert.Equal("1.1汇总表", project.Outlines[0].Title);
-                Assert.Equal(1, PageOf(doc, project.Outlines[0]));
+                Assert.Equal(1, QdPdfTests.PageOf(doc, project.Outlines[0]));
                 Assert.Equal("1.2计日工表", project.Outlines[1].Title);
-                Assert.Equal(3, PageOf(doc, project.Outlines[1]));
+                Assert.Equal(3, QdPdfTests.PageOf(doc, project.Outlines[1]));
             }
         }
     }

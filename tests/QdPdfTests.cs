@@ -83,7 +83,8 @@ namespace Tests
             }
         }
 
-        private static int PageOf(PdfDocument doc, PdfOutline outline)
+        /// <summary>书签指向的页（0 起）</summary>
+        internal static int PageOf(PdfDocument doc, PdfOutline outline)
         {
             for (int i = 0; i < doc.PageCount; i++)
             {
