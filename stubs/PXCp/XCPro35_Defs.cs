@@ -16,15 +16,15 @@ namespace PXCp
         public static string g_DevCode = "";
 
         /// <summary>句柄无效</summary>
-        public const int PXCp_Err_InvalidHandle = -1;
+        private const int PXCp_Err_InvalidHandle = -1;
         /// <summary>文件不存在或不能作为 PDF 读入</summary>
-        public const int PXCp_Err_ReadFailed = -2;
+        private const int PXCp_Err_ReadFailed = -2;
         /// <summary>页范围超出源文档</summary>
-        public const int PXCp_Err_InvalidRange = -3;
+        private const int PXCp_Err_InvalidRange = -3;
         /// <summary>父书签不存在</summary>
-        public const int PXCp_Err_InvalidBookmark = -4;
+        private const int PXCp_Err_InvalidBookmark = -4;
         /// <summary>写文件失败（如文档没有页）</summary>
-        public const int PXCp_Err_WriteFailed = -5;
+        private const int PXCp_Err_WriteFailed = -5;
 
         public enum PXCp_CreationDisposition
         {
