@@ -159,6 +159,21 @@ namespace Tests
             Assert.False(isLoad);
         }
 
+        /// <summary>
+        /// 不在 Clzg 中的暂估材料 RcjId（单独的清单项、措施清单二）：记一行错误，单价按 0 计
+        /// </summary>
+        [Fact]
+        public void CheckXML_UnknownTentativeResourceIdIsReported()
+        {
+            bool isLoad;
+            XmlDocument bid = CheckData.Set(CheckData.Load("bid.xml"), "//CsxrcjhlMx", "RcjId", "R9");
+            bid.SelectSingleNode("//Qdmx[@Qdbm='010401001001']").InnerXml = "<Qdxrcjhl><QdxrcjhlMx RcjId=\"R8\" Rcjhl=\"1\" Rcjhj=\"0\" Zgjbz=\"true\"/></Qdxrcjhl>";
+            DataTable table = CheckBid(bid, out isLoad);
+            Assert.Equal(new[] { "清单编码：010401001001|人材机ID：R8", "序号：1|人材机ID：R9" },
+                table.Select("Prompt = '不存在此ID的暂估材料'").Select(r => (string)r["Item"]));
+            Assert.False(isLoad);
+        }
+
         [Fact]
         public void CheckkzjQdXML_CleanPasses_WrongUnitOfMeasureGivesItsRow()
         {
@@ -209,6 +224,52 @@ namespace Tests
             DataTable table = CheckQd(CheckData.Set(CheckData.Load("qd-cur.xml"), "//Qdmx[@Qdbm='010101001001']", "Mc", "场地平整"), out isLoad);
             DataRow row = Assert.Single(table.Rows.Cast<DataRow>());
             Assert.Equal(new object[] { "01 土建", "分部分项清单", "符合性错误", "清单编码：010101001001 | 序号：1", "名称错误(场地平整->平整场地) " }, row.ItemArray);
+            Assert.False(isLoad);
+        }
+
+        /// <summary>
+        /// 把清单项从分部标题下移到 Qdxm 下（不分部的清单）
+        /// </summary>
+        static XmlDocument Flat(XmlDocument doc)
+        {
+            XmlNode title = doc.SelectSingleNode("//QdBt");
+            while (title.HasChildNodes)
+            {
+                title.ParentNode.InsertBefore(title.FirstChild, title);
+            }
+            title.ParentNode.RemoveChild(title);
+            return doc;
+        }
+
+        [Fact]
+        public void CheckXML_StandAloneItemsMatchTheTenderItemsUnderATitle()
+        {
+            bool isLoad;
+            Assert.Equal(0, CheckQd(Flat(CheckData.Load("qd-cur.xml")), out isLoad).Rows.Count);
+            Assert.True(isLoad);
+        }
+
+        [Fact]
+        public void CheckXML_WrongLineAmountIsReported()
+        {
+            bool isLoad;
+            DataTable table = CheckQd(CheckData.Set(CheckData.Load("qd-cur.xml"), "//Qdmx[@Qdbm='010101002001']", "Zhhj", "1100.00"), out isLoad);
+            Assert.Contains("分部分项清单明细合价", table.Rows.Cast<DataRow>().Select(r => (string)r["Catalog"]));
+            Assert.False(isLoad);
+        }
+
+        /// <summary>
+        /// 不在 Clzg 中的暂估材料 RcjId（单独的清单项、措施清单二）：记一行错误，单价按 0 计
+        /// </summary>
+        [Fact]
+        public void CheckXML_UnknownEstimatedResourceIdIsReported()
+        {
+            bool isLoad;
+            XmlDocument cur = CheckData.Set(Flat(CheckData.Load("qd-cur.xml")), "//QdxrcjhlMx", "RcjId", "R9");
+            cur.SelectSingleNode("//Csxm2Mx").InnerXml = "<Csxrcjhl><CsxrcjhlMx RcjId=\"R8\" Rcjhl=\"1\" Rcjhj=\"0\" Zgjbz=\"true\"/></Csxrcjhl>";
+            DataTable table = CheckQd(cur, out isLoad);
+            Assert.Equal(new[] { "清单编码：010101001001|人材机ID：R9", "序号：1|人材机ID：R8" },
+                table.Select("Prompt = '不存在此ID的暂估材料'").Select(r => (string)r["Item"]));
             Assert.False(isLoad);
         }
 

@@ -195,7 +195,7 @@ namespace Tests
         private const string PageSetupKey = @"Software\Microsoft\Internet Explorer\PageSetup";
 
         [Fact]
-        public void WebPrint_ChangesNothingWithoutKey_RestoresWithKey()
+        public void WebPrint_ChangesNothingWithoutKey_SetsAndRestoresWithKey()
         {
             // Mono 的注册表；测试只动自己建的键
             Assert.Null(Registry.CurrentUser.OpenSubKey(PageSetupKey));
@@ -219,6 +219,12 @@ namespace Tests
                     Assert.Equal("&u&b&d", key.GetValue("footer"));
                     Assert.Equal("0.3937", key.GetValue("margin_left"));
                     Assert.Equal("0.3937", key.GetValue("margin_right"));
+                }
+                functionCommon.SetHeadFoot_WebPrint("页脚", "页眉");
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(PageSetupKey))
+                {
+                    Assert.Equal("页眉", key.GetValue("header"));
+                    Assert.Equal("页脚", key.GetValue("footer"));
                 }
             }
             finally

@@ -118,6 +118,20 @@ namespace Tests
             Assert.False(File.Exists(errXml));
         }
 
+        /// <summary>
+        /// 页面给出的输出路径须在临时文件夹内：其他位置拒绝写入，也不写出文件
+        /// </summary>
+        [Fact]
+        public void OutputOutsideTempFolder_Refused()
+        {
+            string outside = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "err.xml");
+
+            Assert.Throws<UnauthorizedAccessException>(() => new QdPDF().CheckZBBill(Data("zb-bad.xml"), outside));
+            Assert.Throws<UnauthorizedAccessException>(() => new QdPDF().ConvertBillPDF(Bill, outside + ".pdf", dir, 1, ""));
+            Assert.Throws<UnauthorizedAccessException>(() => new QdPDF().ConvertBillPDF(Bill, dir + "bill.pdf", AppDomain.CurrentDomain.BaseDirectory, 1, ""));
+            Assert.False(File.Exists(outside));
+        }
+
         private const int E_FAIL = unchecked((int)0x80004005);
         private const int E_NOINTERFACE = unchecked((int)0x80004002);
 

@@ -57,6 +57,12 @@ namespace Tests
             string[] entries = Directory.GetFileSystemEntries(outDir);
             Array.Sort(entries, StringComparer.Ordinal);
             Assert.Equal(new[] { Path.Combine(outDir, "a.txt"), Path.Combine(outDir, "b.txt") }, entries);
+
+            // 再压缩时先删去目标文件夹中的旧包，旧包里的项不留下
+            File.Delete(Path.Combine(src, "a.txt"));
+            functionCommon.CompressRAR(RarExe, src, tmp, "flat");
+            functionCommon.unCompressRAR(RarExe, tmp, Path.Combine(tmp, "again"), "flat.rar");
+            Assert.Equal(new[] { Path.Combine(tmp, "again", "b.txt") }, Directory.GetFileSystemEntries(Path.Combine(tmp, "again")));
         }
 
         [Fact]

@@ -70,13 +70,18 @@ namespace Tests
                 File.WriteAllText(Path.Combine(dir, "sub", "b.txt"), "b");
                 File.WriteAllText(Path.Combine(dir, "sub", "工程量清单.xml"), "c");
 
-                Assert.True(new ComFunction().zipDir(dir, zip));
-
-                ReadOptions opt = new ReadOptions { Encoding = Encoding.GetEncoding("GB2312") };
-                using (ZipFile z = ZipFile.Read(zip, opt))
+                // 文件夹路径末尾带分隔符时名称相同
+                foreach (string folder in new[] { dir, dir + Path.DirectorySeparatorChar })
                 {
-                    List<string> names = z.Entries.Select(e => e.FileName).OrderBy(n => n, StringComparer.Ordinal).ToList();
-                    Assert.Equal(new[] { "a.txt", "sub/b.txt", "sub/工程量清单.xml" }, names);
+                    File.Delete(zip);
+                    Assert.True(new ComFunction().zipDir(folder, zip));
+
+                    ReadOptions opt = new ReadOptions { Encoding = Encoding.GetEncoding("GB2312") };
+                    using (ZipFile z = ZipFile.Read(zip, opt))
+                    {
+                        List<string> names = z.Entries.Select(e => e.FileName).OrderBy(n => n, StringComparer.Ordinal).ToList();
+                        Assert.Equal(new[] { "a.txt", "sub/b.txt", "sub/工程量清单.xml" }, names);
+                    }
                 }
             }
             finally

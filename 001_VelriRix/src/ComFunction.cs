@@ -23,8 +23,10 @@ namespace VelriRix
 
         public int GetGXSignCount(string strPdfPath)
         {
-            FrmCA frmCA = new FrmCA();
-            return frmCA.GetSignCount(strPdfPath);
+            using (FrmCA frmCA = new FrmCA())
+            {
+                return frmCA.GetSignCount(strPdfPath);
+            }
         }
 
         #region IVelriRix 成员
@@ -58,7 +60,7 @@ namespace VelriRix
         private static string GetRelateDir(string strFull, string strRoot)
         {
             string strDir = Path.GetDirectoryName(strFull);
-            if (strDir.CompareTo(strRoot) == 0)
+            if (strDir.TrimEnd('\\', '/').CompareTo(strRoot.TrimEnd('\\', '/')) == 0)
             {
                 return string.Empty;
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.IO;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using NORMERIX.QdBusiness.NanJing;
@@ -97,6 +98,8 @@ namespace QdPDFOcx
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool ConvertBillPDF(string strXml, string strPDFPath, string strTempDir, int bizType, string strOldXml)
         {
+            CheckOutputPath(strPDFPath);
+            CheckOutputPath(strTempDir);
             QdReportPdfBuilder builder = new QdReportPdfBuilder();
             builder.xmlPreFileName = strOldXml;
             return builder.XmlToPdf(strXml, strPDFPath, strTempDir, bizType);
@@ -109,6 +112,7 @@ namespace QdPDFOcx
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CheckZBBill(string xmlFile, string xmlExpFile)
         {
+            CheckOutputPath(xmlExpFile);
             CheckZBQd checker = new CheckZBQd(xmlFile);
             DataTable errorTable = new DataTable();
             bool isValid = checker.CheckXML(ref errorTable);
@@ -117,6 +121,17 @@ namespace QdPDFOcx
                 errorTable.WriteXml(xmlExpFile);
             }
             return !isValid;
+        }
+
+        /// <summary>
+        /// 页面脚本给出的输出路径须在本机的临时文件夹内，否则拒绝写入
+        /// </summary>
+        private static void CheckOutputPath(string path)
+        {
+            if (!Path.GetFullPath(path).StartsWith(Path.GetFullPath(Path.GetTempPath()), StringComparison.OrdinalIgnoreCase))
+            {
+                throw new UnauthorizedAccessException("输出路径不在临时文件夹内：" + path);
+            }
         }
     }
 }

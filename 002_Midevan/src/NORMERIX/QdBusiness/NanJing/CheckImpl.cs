@@ -396,9 +396,11 @@ namespace NORMERIX.QdBusiness.NanJing
                                             {
                                                 dblRcjdj = double.Parse(dt.Select(expr)[0]["Dj"].ToString());
                                             }
-                                            catch (Exception ex)
+                                            catch (Exception)
                                             {
-                                                MessageBox.Show(ex.Message);
+                                                dblRcjdj = 0;
+                                                AddError(bidSectionName, "暂估材料", "计算错误", "清单编码：" + strQdbm + "|人材机ID：" + GetAttr(clzgNode, "RcjId").ToString(), "不存在此ID的暂估材料");
+                                                blResult = false;
                                             }
                                             dblRcjhj = Convert.ToDouble(GetAttr(clzgNode, "Rcjhj").ToString());
                                             dblJsrcjhj = dblRcjhl * dblRcjdj;
@@ -455,9 +457,11 @@ namespace NORMERIX.QdBusiness.NanJing
                                                     {
                                                         dblRcjdj = double.Parse(dt.Select(expr)[0]["Dj"].ToString());
                                                     }
-                                                    catch (Exception ex)
+                                                    catch (Exception)
                                                     {
-                                                        MessageBox.Show(ex.Message);
+                                                        dblRcjdj = 0;
+                                                        AddError(bidSectionName, "暂估材料", "计算错误", "序号：" + stXh + "|人材机ID：" + GetAttr(clzgNode, "RcjId").ToString(), "不存在此ID的暂估材料");
+                                                        blResult = false;
                                                     }
                                                     dblRcjhj = Convert.ToDouble(GetAttr(clzgNode, "Rcjhj").ToString());
                                                     dblJsrcjhj = dblRcjhl * dblRcjdj;
@@ -1395,9 +1399,8 @@ namespace NORMERIX.QdBusiness.NanJing
                 {
                     XmlNode childNode = tableprintMxNode.ChildNodes[j];
 
-                    // The lookup runs against tableprintMxNode itself, the same list the loop
-                    // walks.
-                    XmlNode tmpNode = FindChild(tableprintMxNode, "FywjMx", "Xh", childNode.Attributes["Xh"].Value);
+                    // The row is looked up in the tender's fee summary.
+                    XmlNode tmpNode = FindChild(tableprintInfoNode.SelectSingleNode("Fywj"), "FywjMx", "Xh", childNode.Attributes["Xh"].Value);
                     if (tmpNode == null)
                     {//Xh
                         AddError(projectName, "单位工程费汇总表", "符合性错误", "多" + childNode.Attributes["Mc"].Value, "招标文件中不存在该项");
@@ -1979,7 +1982,7 @@ namespace NORMERIX.QdBusiness.NanJing
 
             if (tempNode == null)
             {
-                AddError("bidSectionName", "组织措施", "符合错误", "组织措施", "组织措施节点为空");
+                AddError(projectName, "组织措施", "符合错误", "组织措施", "组织措施节点为空");
                 return false;
             }
 
@@ -2005,7 +2008,10 @@ namespace NORMERIX.QdBusiness.NanJing
                     // A title's own children are checked recursively into childTotal. The title's
                     // stated Je, not that child sum, goes into this level's total. The recursive
                     // call checks the title's Je against its children.
-                    this.CheckOrganizationMeasures(tempNode.ChildNodes[i], subNode, ref childTotal);
+                    if (!this.CheckOrganizationMeasures(tempNode.ChildNodes[i], subNode, ref childTotal))
+                    {
+                        retVal = false;
+                    }
                     total = total + Convert.ToDouble(tempNode.ChildNodes[i].Attributes["Je"].Value);
                 }
                 else
@@ -2192,7 +2198,7 @@ namespace NORMERIX.QdBusiness.NanJing
                         {
                             if (GetAttr(tempNode.ChildNodes[j], "Je") != GetAttr(subVal, "Je"))
                             {
-                                errText = string.Format("金额错误({0}->{1}) ",
+                                errText += string.Format("金额错误({0}->{1}) ",
                                     GetAttr(subVal, "Je"),
                                     GetAttr(tempNode.ChildNodes[j], "Je"));
                             }

@@ -376,9 +376,11 @@ namespace NORMERIX.QdBusiness.NanJing
                                             {
                                                 Dj = double.Parse(lsb.Select(where)[0]["Dj"].ToString());
                                             }
-                                            catch(Exception errr)
+                                            catch
                                             {
-                                                System.Windows.Forms.MessageBox.Show(errr.Message);
+                                                Dj = 0.0;
+                                                addDataTable(rootName, "暂估材料", "计算错误", "清单编码：" + rcjhb_clbh + "|人材机ID：" + GetAttributeValue(i_Qdxrcjhl, "RcjId").ToString(), "不存在此ID的暂估材料");
+                                                successFlag = false;
                                             }
                                             Rcjhj = System.Convert.ToDouble(GetAttributeValue(i_Qdxrcjhl, "Rcjhj").ToString());
                                             CalcRcjhj = Rcjhl * Dj;
@@ -434,7 +436,9 @@ namespace NORMERIX.QdBusiness.NanJing
                                                     }
                                                     catch
                                                     {
-
+                                                        Dj = 0.0;
+                                                        addDataTable(rootName, "暂估材料", "计算错误", "序号：" + Xh + "|人材机ID：" + GetAttributeValue(i_Qdxrcjhl, "RcjId").ToString(), "不存在此ID的暂估材料");
+                                                        successFlag = false;
                                                     }
                                                     Rcjhj = System.Convert.ToDouble(GetAttributeValue(i_Qdxrcjhl, "Rcjhj").ToString());
                                                     CalcRcjhj = Rcjhl * Dj;
@@ -688,7 +692,10 @@ namespace NORMERIX.QdBusiness.NanJing
             {
                 preClzgNode = preGcxxNode.SelectSingleNode("Clzg");
             }
-            QdSingleCheck(gcxxNode, gcxxNode.SelectSingleNode("Csxm").SelectSingleNode("Csxm2"), preNode, preClzgNode, "Cs", qdSinglePrice, qdSingleTotal, "措施项目清单计价合计", csxm1Total);
+            if (!QdSingleCheck(gcxxNode, gcxxNode.SelectSingleNode("Csxm").SelectSingleNode("Csxm2"), preNode, preClzgNode, "Cs", qdSinglePrice, qdSingleTotal, "措施项目清单计价合计", csxm1Total))
+            {
+                successFlag = false;
+            }
             // This flushes all messages that this check pushed.
             addSingelMessageMsg();
             return successFlag;
@@ -949,7 +956,7 @@ namespace NORMERIX.QdBusiness.NanJing
                 {
                     if (preQdNodeList != null && preQdNodeList.Count > 0)
                     {
-                        preQdNode = FindNodeByAttribute(preQdNodeList, "Qdbm", qdNode.Attributes["Qdbm"].Value);
+                        preQdNode = FindQdNode(preQdNodeList, qdNode.Attributes["Qdbm"].Value);
                     }
                     if (preQdNode == null)
                     {
@@ -1266,8 +1273,8 @@ namespace NORMERIX.QdBusiness.NanJing
                 for (int i = 0; i < temp2Node.ChildNodes.Count; i++)
                 {
                     XmlNode tempNode = temp2Node.ChildNodes[i];
-                    // The lookup runs within the same node list that is being walked.
-                    XmlNode yusuanNode = GetNodeFromDataEntity(temp2Node, "FywjMx", "Xh", tempNode.Attributes["Xh"].Value);
+                    // The row is looked up in the tender's fee summary.
+                    XmlNode yusuanNode = GetNodeFromDataEntity(midderNode.SelectSingleNode("Fywj"), "FywjMx", "Xh", tempNode.Attributes["Xh"].Value);
                     if (yusuanNode == null)
                     {
                         addDataTable(LocalMsg, "单位工程费汇总表", "符合性错误", "多" + tempNode.Attributes["Mc"].Value, "招标文件中不存在该项");
@@ -1582,7 +1589,7 @@ namespace NORMERIX.QdBusiness.NanJing
             bool successFlag = true;
             if (bidSecionNode == null)
             {
-                addDataTable("bidSectionName", "组织措施", "符合错误", "组织措施", "组织措施节点为空");
+                addDataTable(LocalMsg, "组织措施", "符合错误", "组织措施", "组织措施节点为空");
                 return false;
             }
             // The ref total is reset here, so the caller's value is replaced rather than added to.
@@ -1607,7 +1614,10 @@ namespace NORMERIX.QdBusiness.NanJing
                     propertyMsg = string.Format("组织措施标题{0} {1}", bidSecionNode.ChildNodes[i].Attributes["Xh"].Value, bidSecionNode.ChildNodes[i].Attributes["Mc"].Value);
                     // A title node is checked recursively. Its own Je, not the recursive total, is
                     // what adds to this level's total.
-                    zzcsxmSingleCheckTreeNode(bidSecionNode.ChildNodes[i], preFbfx1, ref csqdhj);
+                    if (!zzcsxmSingleCheckTreeNode(bidSecionNode.ChildNodes[i], preFbfx1, ref csqdhj))
+                    {
+                        successFlag = false;
+                    }
                     qdSingleTotal = qdSingleTotal + Convert.ToDouble(bidSecionNode.ChildNodes[i].Attributes["Je"].Value);
                 }
                 else
@@ -1770,7 +1780,7 @@ namespace NORMERIX.QdBusiness.NanJing
                         // bidder, so their amounts are not required to match the tender.
                         if (temp1 != "计日工" && temp1 != "总承包服务费" && GetAttributeValue(xn_itemMthXm.ChildNodes[i], "Je") != GetAttributeValue(preChildNode, "Je"))
                         {
-                            tempPropt = string.Format("金额错误({0}->{1}) ", GetAttributeValue(preChildNode, "Je"), GetAttributeValue(xn_itemMthXm.ChildNodes[i], "Je"));
+                            tempPropt += string.Format("金额错误({0}->{1}) ", GetAttributeValue(preChildNode, "Je"), GetAttributeValue(xn_itemMthXm.ChildNodes[i], "Je"));
                         }
 
                         if (tempPropt != string.Empty)
@@ -2292,7 +2302,7 @@ namespace NORMERIX.QdBusiness.NanJing
                     // The tender counterpart is looked up again because the first pass did not
                     // keep it.
                     prePrt = GetNodeFromPreExcel(xmlPreFile, everyDataMainNode.Attributes["Dwgcbh"].Value);
-                    if (curPosNumber >=32)
+                    if (prePrt != null)
                     {
                         SplashScreen.SetTitleString(curPosNumber.ToString());
                         SplashScreen.SetCommentaryString("验证 单位工程费汇总表");

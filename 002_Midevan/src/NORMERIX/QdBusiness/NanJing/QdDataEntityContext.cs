@@ -473,6 +473,7 @@ namespace NORMERIX.QdBusiness.NanJing
                 jrgBtPreNodeList = GcxxPreXmlNode.SelectNodes("Jrg/JrgBt");
                 zcbfwfMxPreNodeList = GcxxPreXmlNode.SelectNodes("Zcbfwf/ZcbfwfMx");
                 fbrgyclMxPreNodeList = GcxxPreXmlNode.SelectNodes("Fbrgycl/FbrgyclMx");
+                rcjhzMxPreNodeList = GcxxPreXmlNode.SelectNodes("Rcjhz/RcjhzMx");
             }
             else
             {

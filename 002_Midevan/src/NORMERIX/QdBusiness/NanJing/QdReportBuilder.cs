@@ -95,7 +95,7 @@ namespace NORMERIX.QdBusiness.NanJing
             reader.Close();
             string strTmp = "<!DOCTYPE html PUBLIC \"-//W3C//DTD XHTML 1.0 Transitional//EN\" \"http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd\"> <html>";
             // Every "<table " is replaced, so each exported table gets centred.
-            strHtml = strHtml.Replace("<html>", strTmp).Replace("<table ", "<table align=\"center\"");
+            strHtml = strHtml.Replace("<html>", strTmp).Replace("<table ", "<table align=\"center\" ");
             strTmp = "border-top: 1px solid rgb(0,0,0);";
             strHtml = strHtml.Replace("border-top: 1 solid rgb(0,0,0);", strTmp);
             strTmp = "border-top: 2px solid rgb(0,0,0);";

@@ -110,6 +110,7 @@ namespace NORMERIX.QdBusiness.NanJing
              * 能接受nPosition = 0，nPosition只能从之前有的书签列表中挑选一个目录节点。
              * *******************/
             XCPro35_Defs.PXCp_BMInsertItem(nDocId, nPosition, nBookmarkStyle, out newPosition, ref Item);
+            Marshal.FreeHGlobal(Item.TitleW);
 
             return newPosition;
         }
@@ -143,13 +144,13 @@ namespace NORMERIX.QdBusiness.NanJing
         /// <param name="AOutPdfFile">输出PDF文件名</param>
         public bool MergePdf(string APdfPath, string AOutPdfFile)
         {
+            int iNumBookMark = 0;
             try
             {
                 XmlDocument xDoc = new XmlDocument();
                 xDoc.Load(APdfPath + "Config.xml");
                 int beginPageByMark = 0;
                 int beginPage = 0;
-                int iNumBookMark = 0;
 
                 XCPro35_Defs.PXCp_Init(out iNumBookMark, XCPro35_Defs.g_RegKey, XCPro35_Defs.g_DevCode);
                 SplashScreen.SetTitleString("正在合并文件");
@@ -184,21 +185,23 @@ namespace NORMERIX.QdBusiness.NanJing
                 //输出结果的pdf
                 XCPro35_Defs.PXCp_FinishReadDocument(iNumBookMark, 0);
                 XCPro35_Defs.PXCp_WriteDocumentW(iNumBookMark, AOutPdfFile, XCPro35_Defs.PXCp_CreationDisposition.PXCp_CreationDisposition_Overwrite, 0);
+                XCPro35_Defs.PXCp_Delete(iNumBookMark);
                 iNumBookMark = 0;
 
                 return true;
             }
             catch (Exception ex)
             {
+                if (iNumBookMark != 0) XCPro35_Defs.PXCp_Delete(iNumBookMark);
                 MessageBox.Show(ex.Message, "错误提示", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return false;
             }
         }
         public void MergePdf(List<string> pdfFileNameList, List<string> bookMarkList, string outPdfFileName)
         {
+            int iNumBookMark = 0;
             try
             {
-                int iNumBookMark = 0;
                 XCPro35_Defs.PXCp_Init(out iNumBookMark,XCPro35_Defs.g_RegKey, XCPro35_Defs.g_DevCode);
 
                 int beginPage = 0;
@@ -212,10 +215,12 @@ namespace NORMERIX.QdBusiness.NanJing
                 //输出结果的pdf
                 XCPro35_Defs.PXCp_FinishReadDocument(iNumBookMark, 0);
                 XCPro35_Defs.PXCp_WriteDocumentW(iNumBookMark, outPdfFileName, XCPro35_Defs.PXCp_CreationDisposition.PXCp_CreationDisposition_Overwrite, 0);
+                XCPro35_Defs.PXCp_Delete(iNumBookMark);
                 iNumBookMark = 0;
             }
             catch (Exception ex)
             {
+                if (iNumBookMark != 0) XCPro35_Defs.PXCp_Delete(iNumBookMark);
                 throw ex;
             }
         }

@@ -76,9 +76,11 @@ namespace Midevan.Sys.Common.Util
                 Process process = new Process();
                 process.StartInfo = startInfo;
                 process.Start();
-                // This blocks the caller until Rar exits. The exit code is not read, so a failed
-                // extraction raises nothing here. Only a failure to start Rar.exe throws.
+                // This blocks the caller until Rar exits. A failed extraction (a non-zero exit
+                // code) throws, as does a failure to start Rar.exe.
                 process.WaitForExit();
+                if (process.ExitCode != 0)
+                    throw new MidevanException("解压缩文件失败！");
                 process.Close();
             }
             catch (Exception ex)
@@ -319,6 +321,8 @@ namespace Midevan.Sys.Common.Util
                 //否则用递归寻找
                 if (child.HasChildNodes && retXmlNode == null)
                     retXmlNode = CommonUtils.GetXmlNodeByAttributeValue(child.ChildNodes, attributeName, attributeValue);
+                if (retXmlNode != null)
+                    break;
             }
 
             // The whole subtree is searched. Null is returned when no node matches.
@@ -469,7 +473,9 @@ namespace Midevan.Sys.Common.Util
                 // only executable extensions are listed above.
                 p.StartInfo.UseShellExecute = false;
                 p.Start();
-                // Returns without waiting. True only means that the process started.
+                // Returns without waiting. True only means that the process started. Closing
+                // releases only the handle; the program keeps running.
+                p.Close();
                 return true;
             }
             catch (Exception ex)

@@ -20,11 +20,13 @@ namespace Midevan.Sys.Common.Util
             {
                 // FileMode.Create overwrites any existing file, and it runs before decoding.
                 // Invalid base64 therefore leaves an empty file and returns false.
-                FileStream fileStream = new FileStream(filename, FileMode.Create);
-                BinaryWriter bw = new BinaryWriter(fileStream);
-                bw.Write(Convert.FromBase64String(base64string));
-                bw.Close();
-                fileStream.Close();
+                using (FileStream fileStream = new FileStream(filename, FileMode.Create))
+                {
+                    BinaryWriter bw = new BinaryWriter(fileStream);
+                    bw.Write(Convert.FromBase64String(base64string));
+                    bw.Close();
+                    fileStream.Close();
+                }
                 return true;
             }
             catch

@@ -61,7 +61,7 @@ namespace Midevan.Sys.Common.Util
                 if (!Directory.Exists(fromRarPath))
                     Directory.CreateDirectory(fromRarPath);
                 
-                     File.Delete(rarName);
+                     File.Delete(CommonUtils.FilePathCombine(toRarPath, rarName + ".rar"));
                    
                 string strRarName = rarRunPath;
                 rarName = "\"" + rarName + ".rar\"";
@@ -323,12 +323,13 @@ namespace Midevan.Sys.Common.Util
                 // 设置页边距
                 RegKey.SetValue("margin_left", 0.3937);
                 RegKey.SetValue("margin_right", 0.3937);
+                RegKey.Close();
             }
         }
         // 自动设置页眉页脚
         public static void SetHeadFoot_WebPrint(string footer,string header)
         {
-            SetPageSetup(footer,header);
+            SetPageSetup(header,footer);
 
         }
         public static void RestoreHeadFoot_WebPrint()
