@@ -40,9 +40,11 @@ namespace Midevan.Sys.Common.Util
 				pro.StartInfo = info;
 
 				pro.Start();
-				// The exit code is not read, so only failures to create the folder or start the
-				// process reach the catch block.
+				// A non-zero exit code (a missing or damaged archive) reaches the catch block, as do
+				// failures to create the folder or start the process.
 				pro.WaitForExit();
+				if (pro.ExitCode != 0)
+					throw new MidevanException("解压缩文件失败！");
 				pro.Close();
 			}
 			catch (System.Exception ex)
