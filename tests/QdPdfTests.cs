@@ -124,11 +124,13 @@ namespace Tests
         [Fact]
         public void OutputOutsideTempFolder_Refused()
         {
-            string outside = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "err.xml");
+            // 临时文件夹的上一级
+            string parent = Path.GetDirectoryName(Path.GetTempPath().TrimEnd(Path.DirectorySeparatorChar));
+            string outside = Path.Combine(parent, "QdPdfTests_" + Guid.NewGuid().ToString("N") + ".xml");
 
             Assert.Throws<UnauthorizedAccessException>(() => new QdPDF().CheckZBBill(Data("zb-bad.xml"), outside));
             Assert.Throws<UnauthorizedAccessException>(() => new QdPDF().ConvertBillPDF(Bill, outside + ".pdf", dir, 1, ""));
-            Assert.Throws<UnauthorizedAccessException>(() => new QdPDF().ConvertBillPDF(Bill, dir + "bill.pdf", AppDomain.CurrentDomain.BaseDirectory, 1, ""));
+            Assert.Throws<UnauthorizedAccessException>(() => new QdPDF().ConvertBillPDF(Bill, dir + "bill.pdf", outside + Path.DirectorySeparatorChar, 1, ""));
             Assert.False(File.Exists(outside));
         }
 
