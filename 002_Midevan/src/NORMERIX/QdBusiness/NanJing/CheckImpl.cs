@@ -124,7 +124,7 @@ namespace NORMERIX.QdBusiness.NanJing
             bool retVal = true;
 
             //分部下的清单合价
-            double qdhannjTotal = 0;
+            double qdhjTotal = 0;
             //暂估合价
             double zghjTotal = 0;
 
@@ -136,7 +136,7 @@ namespace NORMERIX.QdBusiness.NanJing
 
                 if (groupNode.ChildNodes[i].Name == "Qdmx" || groupNode.ChildNodes[i].Name == "Csxm2Mx")
                 {
-                    qdhannjTotal += Convert.ToDouble(groupNode.ChildNodes[i].Attributes["Zhhj"].Value);
+                    qdhjTotal += Convert.ToDouble(groupNode.ChildNodes[i].Attributes["Zhhj"].Value);
                     zghjTotal += Convert.ToDouble(groupNode.ChildNodes[i].Attributes["Zgj"].Value);
 
                     string treeStr = string.Format("{0}{1}", itemTitle, groupNode.ChildNodes[i].Attributes[itemKey].Value);
@@ -151,7 +151,7 @@ namespace NORMERIX.QdBusiness.NanJing
                     double subQdhj = Convert.ToDouble(groupNode.ChildNodes[i].Attributes["Je"].Value);
                     double subZgj = Convert.ToDouble(groupNode.ChildNodes[i].Attributes["Zgj"].Value);
 
-                    qdhannjTotal += subQdhj;
+                    qdhjTotal += subQdhj;
                     zghjTotal += subZgj;
 
                     // Sub-groups recurse with their own Je and Zgj as the expected totals. A
@@ -177,10 +177,10 @@ namespace NORMERIX.QdBusiness.NanJing
             // extraTotal is added after the children are summed. It brings in amounts kept outside
             // this tree, for example the organisation-measure sum when checking measure list two.
             // Bill items pass 0.
-            qdhannjTotal += extraTotal;
-            if (!IsWithinTolerance(zhhj, qdhannjTotal))
+            qdhjTotal += extraTotal;
+            if (!IsWithinTolerance(zhhj, qdhjTotal))
             {
-                PushError(errorCatalog, "计算错误", prefix, string.Format("合价{0}不等于其子项合价之和{1}", zhhj, qdhannjTotal));
+                PushError(errorCatalog, "计算错误", prefix, string.Format("合价{0}不等于其子项合价之和{1}", zhhj, qdhjTotal));
                 retVal = false;
             }
 
@@ -745,7 +745,7 @@ namespace NORMERIX.QdBusiness.NanJing
         private bool CheckMeasureTotals(XmlNode tempNode, XmlNode zbQdNode, XmlNode zlNode)
         {
             bool retVal = true;
-            double csInt = 0;
+            double csTotal = 0;
 
             XmlNode tmpNode = null;
             if (zbQdNode != null)
@@ -755,7 +755,7 @@ namespace NORMERIX.QdBusiness.NanJing
 
             // The checked file must contain Csxm/Csxm1, or SelectSingleNode returns null and the
             // chained call throws.
-            if (!this.CheckOrganizationMeasures(tempNode.SelectSingleNode("Csxm").SelectSingleNode("Csxm1"), tmpNode, ref csInt))
+            if (!this.CheckOrganizationMeasures(tempNode.SelectSingleNode("Csxm").SelectSingleNode("Csxm1"), tmpNode, ref csTotal))
             {
                 retVal = false;
             }
@@ -788,9 +788,9 @@ namespace NORMERIX.QdBusiness.NanJing
                 clzgNode = zbQdNode.SelectSingleNode("Clzg");
             }
 
-            // csInt, the organisation-measure sum, goes in as extraTotal, so the measure grand
+            // csTotal, the organisation-measure sum, goes in as extraTotal, so the measure grand
             // total covers both lists.
-            this.CheckGroupTotals(tempNode, tempNode.SelectSingleNode("Csxm").SelectSingleNode("Csxm2"), tmpNode, clzgNode, "Cs", qdje, qdzgj, "措施项目清单计价合计", csInt);
+            this.CheckGroupTotals(tempNode, tempNode.SelectSingleNode("Csxm").SelectSingleNode("Csxm2"), tmpNode, clzgNode, "Cs", qdje, qdzgj, "措施项目清单计价合计", csTotal);
 
             this.FlushPendingErrors();
 
@@ -1698,12 +1698,12 @@ namespace NORMERIX.QdBusiness.NanJing
         /// </summary>
         private void CheckFeeSummary(XmlNode tmpNode, XmlNode zbQdNode, XmlNode zlNode)
         {
-            XmlNode freeNode = null;
+            XmlNode gfsjNode = null;
             if (zbQdNode != null)
             {
-                freeNode = zbQdNode.SelectSingleNode("Gfsj");
+                gfsjNode = zbQdNode.SelectSingleNode("Gfsj");
             }
-            this.CheckFeeTaxItems(tmpNode.SelectSingleNode("Gfsj"), freeNode);
+            this.CheckFeeTaxItems(tmpNode.SelectSingleNode("Gfsj"), gfsjNode);
             this.FlushPendingErrors();
         }
 
@@ -1724,10 +1724,10 @@ namespace NORMERIX.QdBusiness.NanJing
             {
                 if (tmpNode.ChildNodes[i].Name == "Jrg")
                 {
-                    XmlNode jrgMxNode = tmpNode.ChildNodes[i];
-                    for (int m = 0; m < jrgMxNode.ChildNodes.Count; m++)
+                    XmlNode jrgNode = tmpNode.ChildNodes[i];
+                    for (int m = 0; m < jrgNode.ChildNodes.Count; m++)
                     {
-                        XmlNode subTmpNodek = jrgMxNode.ChildNodes[m];
+                        XmlNode subTmpNodek = jrgNode.ChildNodes[m];
                         for (int j = 0; j < subTmpNodek.ChildNodes.Count; j++)
                         {
                             XmlNode subTmpNodem = subTmpNodek.ChildNodes[j];
@@ -1768,10 +1768,10 @@ namespace NORMERIX.QdBusiness.NanJing
             {
                 if (tempNode.ChildNodes[i].Name == "Qtxm")
                 {
-                    XmlNode fywjNode = tempNode.ChildNodes[i];
-                    for (int j = 0; j < fywjNode.ChildNodes.Count; j++)
+                    XmlNode qtxmNode = tempNode.ChildNodes[i];
+                    for (int j = 0; j < qtxmNode.ChildNodes.Count; j++)
                     {
-                        XmlNode tmpNode = fywjNode.ChildNodes[j];
+                        XmlNode tmpNode = qtxmNode.ChildNodes[j];
                         // The daywork amount is taken from the other-items row whose Xmlb is "3".
                         if (GetAttr(tmpNode, "Xmlb").ToString() == "3")
                         {
@@ -1826,24 +1826,24 @@ namespace NORMERIX.QdBusiness.NanJing
 
             //检查格式
             //招标文件
-            XmlNode tmpKzNode = xmlzbQdFile.DocumentElement;
-            if (tmpKzNode.Name != "XiangMuInfo")
+            XmlNode tenderRootNode = xmlzbQdFile.DocumentElement;
+            if (tenderRootNode.Name != "XiangMuInfo")
             {
                 AddError("", "招标清单文件", "符合性错误", "", "招标清单接口文件根节点应为 [XiangMuInfo]");
                 return;
             }
 
             //控制价文件
-            XmlNode tmpVal = xmlkzjQdFile.DocumentElement;
-            if (tmpVal.Name != "XiangMuInfo")
+            XmlNode checkRootNode = xmlkzjQdFile.DocumentElement;
+            if (checkRootNode.Name != "XiangMuInfo")
             {
                 AddError("", "控制价清单文件", "符合性错误", "", "控制价清单接口文件根节点应为 [XiangMuInfo]");
                 return;
             }
 
             //判断标段是否一致
-            string checkSection = GetAttr(tmpVal, "BiaoDuanBM").Trim();
-            string tenderSection = GetAttr(tmpKzNode, "BiaoDuanBM").Trim();
+            string checkSection = GetAttr(checkRootNode, "BiaoDuanBM").Trim();
+            string tenderSection = GetAttr(tenderRootNode, "BiaoDuanBM").Trim();
             // Both section codes are trimmed before comparing, so surrounding spaces do not cause
             // a mismatch.
             if (checkSection != tenderSection)
@@ -1852,7 +1852,7 @@ namespace NORMERIX.QdBusiness.NanJing
                 return;
             }
 
-            string text = "";
+            string zylb = "";
 
             XmlNode childNode = xmlkzjQdFile.DocumentElement.SelectSingleNode("JingJiBiao");
             string specName = childNode.Attributes["Xmmc"].Value;
@@ -1868,7 +1868,7 @@ namespace NORMERIX.QdBusiness.NanJing
                         string strGcmc = GetAttr(tmpNode, "Gcmc");
                         strGcmc = !string.IsNullOrEmpty(strGcmc) ? strGcmc : strDwgcmc;
 
-                        text = string.Empty;
+                        zylb = string.Empty;
 
                         projectName = (!string.IsNullOrEmpty(strDwgcbh) ? strDwgcbh + " " : string.Empty) + strDwgcmc;
 
@@ -1876,19 +1876,19 @@ namespace NORMERIX.QdBusiness.NanJing
                         switch (strZylb)
                         {
                             case "1":
-                                text = "建筑工程";
+                                zylb = "建筑工程";
                                 break;
                             case "2":
-                                text = "装饰工程";
+                                zylb = "装饰工程";
                                 break;
                             case "3":
-                                text = "安装工程";
+                                zylb = "安装工程";
                                 break;
                             case "4":
-                                text = "市政工程";
+                                zylb = "市政工程";
                                 break;
                             case "5":
-                                text = "园林绿化工程";
+                                zylb = "园林绿化工程";
                                 break;
                         }
 
@@ -1896,7 +1896,7 @@ namespace NORMERIX.QdBusiness.NanJing
                         // matched by that code.
                         if (string.IsNullOrEmpty(strDwgcbh))
                         {
-                            AddError(specName, "单位工程名称[" + strGcmc + "]|专业类别[" + text + "]", "符合性错误", "", "单位工程编号不能为空");
+                            AddError(specName, "单位工程名称[" + strGcmc + "]|专业类别[" + zylb + "]", "符合性错误", "", "单位工程编号不能为空");
                             return;
                         }
 
@@ -2090,8 +2090,8 @@ namespace NORMERIX.QdBusiness.NanJing
         /// 检查其他项目列表
         /// </summary>
         /// <param name="checkNode">被检查文件结构</param>
-        /// <param name="gfNode">招标文件结构</param>
-        private void CheckOtherItemList(XmlNode checkNode, XmlNode gfNode, string strTitle, string sKey, string[] sAttr, string[] sFirm)
+        /// <param name="zbNode">招标文件结构</param>
+        private void CheckOtherItemList(XmlNode checkNode, XmlNode zbNode, string strTitle, string sKey, string[] sAttr, string[] sAttrNames)
         {
 
             //检查是否存在多余项目
@@ -2102,46 +2102,46 @@ namespace NORMERIX.QdBusiness.NanJing
                 string itemText;
                 for (; i >= 0; i--)
                 {
-                    XmlNode subVal = FindChild(gfNode, checkNode.ChildNodes[i].Name, sKey, checkNode.ChildNodes[i].Attributes[sKey].Value);
+                    XmlNode subVal = FindChild(zbNode, checkNode.ChildNodes[i].Name, sKey, checkNode.ChildNodes[i].Attributes[sKey].Value);
                     itemText = string.Format("{0} {1}", strTitle, checkNode.ChildNodes[i].Attributes[sKey].Value);
 
-                    if (gfNode != null && subVal == null)
+                    if (zbNode != null && subVal == null)
                     {
                         PushError("其他项目", "符合性错误", strTitle + " 多 " + checkNode.ChildNodes[i].Attributes[sKey].Value, "招标文件中不存在该项目");
                     }
                     else if (subVal != null)
                     {
-                        string title = string.Empty;
+                        string errText = string.Empty;
                         for (int j = 0; j < sAttr.Length; j++)
                         {
                             if (GetAttr(checkNode.ChildNodes[i], sAttr[j]) != GetAttr(subVal, sAttr[j]))
                             {
-                                title += string.Format("{0}错误({1}->{2}) ",
-                                    sFirm[j],
+                                errText += string.Format("{0}错误({1}->{2}) ",
+                                    sAttrNames[j],
                                     GetAttr(subVal, sAttr[j]),
                                     GetAttr(checkNode.ChildNodes[i], sAttr[j]));
                             }
                         }
 
-                        if (title != string.Empty)
+                        if (errText != string.Empty)
                         {
                             PushError("其他项目", "符合性错误",
-                                itemText, title);
+                                itemText, errText);
                         }
                     }
                 }
 
                 //检查是否缺少
-                if (gfNode != null)
+                if (zbNode != null)
                 {
-                    i = gfNode.ChildNodes.Count - 1;
+                    i = zbNode.ChildNodes.Count - 1;
                     for (; i >= 0; i--)
                     {
                         // Any tender row not marked as used by the lookup above is reported as
                         // missing.
-                        if (GetAttr(gfNode.ChildNodes[i], "used") != "true")
+                        if (GetAttr(zbNode.ChildNodes[i], "used") != "true")
                         {
-                            itemText = string.Format("{0} 少 {1}", strTitle,  gfNode.ChildNodes[i].Attributes[sKey].Value);
+                            itemText = string.Format("{0} 少 {1}", strTitle,  zbNode.ChildNodes[i].Attributes[sKey].Value);
                             PushError("其他项目", "符合性错误",
                                 itemText, "");
                         }
@@ -2170,12 +2170,12 @@ namespace NORMERIX.QdBusiness.NanJing
                         tempNode.ChildNodes[j].Attributes["Xh"].Value,
                         tempNode.ChildNodes[j].Attributes["Mc"].Value);
                     string strXmlb = tempNode.ChildNodes[j].Attributes["Xmlb"].Value;
-                    double strJe = Convert.ToDouble(tempNode.ChildNodes[j].Attributes["Je"].Value);
+                    double je = Convert.ToDouble(tempNode.ChildNodes[j].Attributes["Je"].Value);
 
                     //小于一级统计金额
                     if (strXmlb.IndexOf('.') == -1)
                     {
-                        total = total + strJe;
+                        total = total + je;
                     }
 
                     if (zbQdNode != null && subVal == null)
@@ -2315,10 +2315,10 @@ namespace NORMERIX.QdBusiness.NanJing
                 new string[] { "名称", "工程内容", "金额" });
             this.FlushPendingErrors();
 
-            XmlNode freeNode = null;
+            XmlNode zbJrgNode = null;
             if (zbQdNode != null)
             {
-                freeNode = zbQdNode.SelectSingleNode("Jrg");
+                zbJrgNode = zbQdNode.SelectSingleNode("Jrg");
             }
             // Each daywork group is matched to the tender group by name, and its items are then
             // compared one by one by Xh.
@@ -2326,9 +2326,9 @@ namespace NORMERIX.QdBusiness.NanJing
             {
                 XmlNode tmpXmlNode = unitNode.SelectSingleNode("Jrg").ChildNodes[j];
                 tmpNode = null;
-                if (freeNode != null)
+                if (zbJrgNode != null)
                 {
-                    tmpNode = FindChild(freeNode, "JrgBt", "Mc", tmpXmlNode.Attributes["Mc"].Value);
+                    tmpNode = FindChild(zbJrgNode, "JrgBt", "Mc", tmpXmlNode.Attributes["Mc"].Value);
                 }
                 this.CheckOtherItemList(tmpXmlNode, tmpNode, "计日工", "Xh", new string[] { "Mc", "Dw", "Sl" },
                     new string[] { "名称", "单位", "数量" });
@@ -2417,7 +2417,7 @@ namespace NORMERIX.QdBusiness.NanJing
         /// <summary>
         /// 检查综合单价及材料费
         /// </summary>
-        private void CheckUnitPrice(XmlNode tmpnode, string srcName, string xh)
+        private void CheckUnitPrice(XmlNode tmpnode, string srcName, string itemText)
         {
             double srcValue = 0;
             //综合单价=人工费+材料费+机械费+管理费+利润
@@ -2429,7 +2429,7 @@ namespace NORMERIX.QdBusiness.NanJing
                 + Convert.ToDouble(tmpnode.Attributes["Lr"].Value);
             if (!IsWithinTolerance(srcValue, value))
             {
-                PushError(errorCatalog, "计算错误", xh, string.Format("综合单价({0})不等于人、材、机、管理、利润之和({1})", srcValue, value));
+                PushError(errorCatalog, "计算错误", itemText, string.Format("综合单价({0})不等于人、材、机、管理、利润之和({1})", srcValue, value));
             }
 
             //材料费=主材费+辅材费
@@ -2438,7 +2438,7 @@ namespace NORMERIX.QdBusiness.NanJing
                 + Convert.ToDouble(tmpnode.Attributes["Fcf"].Value);
             if (!IsWithinTolerance(srcValue, value))
             {
-                PushError(errorCatalog, "计算错误", xh, string.Format("材料费({0})不等于主材费、辅材费之和({1})", srcValue, value));
+                PushError(errorCatalog, "计算错误", itemText, string.Format("材料费({0})不等于主材费、辅材费之和({1})", srcValue, value));
             }
         }
 
@@ -2516,8 +2516,8 @@ namespace NORMERIX.QdBusiness.NanJing
         private void CheckResourceTentative(XmlNode subTmpNode, XmlNode clzgNode, XmlNode unitNode)
         {
             string compStr = subTmpNode.Name == "Qdmx" ? "Qdbm" : "Mc";
-            string compCph = subTmpNode.Name == "Qdmx" ? "Qdxrcjhl" : "Csxrcjhl";
-            XmlNode resNode = subTmpNode.SelectSingleNode(compCph);
+            string resNodeName = subTmpNode.Name == "Qdmx" ? "Qdxrcjhl" : "Csxrcjhl";
+            XmlNode resNode = subTmpNode.SelectSingleNode(resNodeName);
 
             if (resNode != null)
             {
@@ -2535,7 +2535,7 @@ namespace NORMERIX.QdBusiness.NanJing
                         }
                     }
 
-                    string tmpStr = string.Format("{0}{1}下资源{2}",
+                    string itemText = string.Format("{0}{1}下资源{2}",
                         itemTitle,
                         subTmpNode.Attributes[compStr].Value,
                         GetResourceName(resNode.ChildNodes[i].Attributes["RcjId"].Value, unitNode.SelectSingleNode("Rcjhz")));
@@ -2545,12 +2545,12 @@ namespace NORMERIX.QdBusiness.NanJing
                     // text in any case.
                     if (isRes && !Convert.ToBoolean(resNode.ChildNodes[i].Attributes["Zgjbz"].Value))
                     {
-                        AddError(projectName, "工料机暂估材料分析", "符合性检查", tmpStr, "该材料应该为暂估材料");
+                        AddError(projectName, "工料机暂估材料分析", "符合性检查", itemText, "该材料应该为暂估材料");
                     }
 
                     if (!isRes && Convert.ToBoolean(resNode.ChildNodes[i].Attributes["Zgjbz"].Value))
                     {
-                        AddError(projectName, "工料机暂估材料分析", "符合性检查", tmpStr, "该材料不应该为暂估材料");
+                        AddError(projectName, "工料机暂估材料分析", "符合性检查", itemText, "该材料不应该为暂估材料");
                     }
 
                     if (tmpXmlNode != null)
@@ -2578,7 +2578,7 @@ namespace NORMERIX.QdBusiness.NanJing
                         double tentativePrice = Convert.ToDouble(tmpXmlNode.Attributes["Dj"].Value);
                         if (!this.IsWithinTolerance(unitPrice, tentativePrice))
                         {
-                            AddError(projectName, "工料机暂估材料分析", "符合性检查", tmpStr, string.Format("该暂估材料的单价应该为{0}，而不是{1}", tentativePrice, unitPrice));
+                            AddError(projectName, "工料机暂估材料分析", "符合性检查", itemText, string.Format("该暂估材料的单价应该为{0}，而不是{1}", tentativePrice, unitPrice));
                         }
                     }
                 }
@@ -2603,8 +2603,8 @@ namespace NORMERIX.QdBusiness.NanJing
 
             //检查格式
             //招标文件
-            XmlNode tmpKzNode = xmlPreFile.DocumentElement;
-            if (tmpKzNode.Name != "XiangMuInfo")
+            XmlNode tenderRootNode = xmlPreFile.DocumentElement;
+            if (tenderRootNode.Name != "XiangMuInfo")
             {
                 AddError("", "招标清单文件", "符合性错误", "", "招标接口文件根节点应为 [XiangMuInfo]");
                 isLoad = false;
@@ -2612,8 +2612,8 @@ namespace NORMERIX.QdBusiness.NanJing
             }
 
             //投标文件
-            XmlNode tmpVal = xmlFile.DocumentElement;
-            if (tmpVal.Name != "XiangMuInfo")
+            XmlNode checkRootNode = xmlFile.DocumentElement;
+            if (checkRootNode.Name != "XiangMuInfo")
             {
                 AddError("", "投标清单文件", "符合性错误", "", "投标接口文件根节点应为 [XiangMuInfo]");
                 isLoad = false;
@@ -2621,8 +2621,8 @@ namespace NORMERIX.QdBusiness.NanJing
             }
 
             //判断标段是否一致
-            string checkSection = GetAttr(tmpVal, "BiaoDuanBM").Trim();
-            string tenderSection = GetAttr(tmpKzNode, "BiaoDuanBM").Trim();
+            string checkSection = GetAttr(checkRootNode, "BiaoDuanBM").Trim();
+            string tenderSection = GetAttr(tenderRootNode, "BiaoDuanBM").Trim();
             if (checkSection != tenderSection)
             {
                 AddError("", "投标清单文件", "符合性错误", "", "投标标段编号应为 [" + tenderSection + " ]");
@@ -2813,9 +2813,9 @@ namespace NORMERIX.QdBusiness.NanJing
                         }
 
                         //其他项目，计日工合价
-                        XmlNode jrgNode = tmpNode.SelectSingleNode("Qtxm");
+                        XmlNode qtxmNode = tmpNode.SelectSingleNode("Qtxm");
                         //检查计日工合价
-                        if (!CheckDayworkSum(tmpNode, jrgNode, projectName))
+                        if (!CheckDayworkSum(tmpNode, qtxmNode, projectName))
                         {
                             isLoad = false;
                         }
@@ -2878,23 +2878,23 @@ namespace NORMERIX.QdBusiness.NanJing
                         }
                     }
 
-                    string str = resNode.ChildNodes[i].Attributes["RcjBm"].Value + " " + resNode.ChildNodes[i].Attributes["Mc"].Value;
+                    string resName = resNode.ChildNodes[i].Attributes["RcjBm"].Value + " " + resNode.ChildNodes[i].Attributes["Mc"].Value;
 
                     if (isRes && !Convert.ToBoolean(resNode.ChildNodes[i].Attributes["Zgjbz"].Value))
                     {
-                        AddError(projectName, "材料暂估分析", "符合性检查", string.Format("资源{0}", str), "该材料应该为暂估材料");
+                        AddError(projectName, "材料暂估分析", "符合性检查", string.Format("资源{0}", resName), "该材料应该为暂估材料");
                     }
 
                     if (!isRes && Convert.ToBoolean(resNode.ChildNodes[i].Attributes["Zgjbz"].Value) == true)
                     {
-                        AddError(projectName, "材料暂估分析", "符合性检查", string.Format("资源{0}", str), "该材料不应该为暂估材料");
+                        AddError(projectName, "材料暂估分析", "符合性检查", string.Format("资源{0}", resName), "该材料不应该为暂估材料");
                     }
 
                     // Prices are compared with a fixed 0.0001 margin, not with the configured
                     // tolerance.
                     if (subNode != null && !IsSameValue(subNode.Attributes["Dj"].Value, resNode.ChildNodes[i].Attributes["Dj"].Value))
                     {
-                        AddError(projectName, "材料暂估分析", "符合性检查", string.Format("资源{0}", str),
+                        AddError(projectName, "材料暂估分析", "符合性检查", string.Format("资源{0}", resName),
                             string.Format("该暂估材料的单价应该为{0}，而不是{1}", subNode.Attributes["Dj"].Value, resNode.ChildNodes[i].Attributes["Dj"].Value));
                     }
                 }
