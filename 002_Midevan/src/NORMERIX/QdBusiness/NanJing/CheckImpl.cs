@@ -1287,8 +1287,7 @@ namespace NORMERIX.QdBusiness.NanJing
                         }
                         else if (tmpNode.Name == "Qdmx")
                         {
-                            XmlNode subXmNode = tmpNode;
-                            qdhj += Convert.ToDouble(GetAttr(subXmNode, "Zhhj").ToString());
+                            qdhj += Convert.ToDouble(GetAttr(tmpNode, "Zhhj").ToString());
                         }
                     }
                 }
