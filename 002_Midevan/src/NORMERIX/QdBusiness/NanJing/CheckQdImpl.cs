@@ -1269,10 +1269,9 @@ namespace NORMERIX.QdBusiness.NanJing
             // The check runs only when the tender side has a fee summary.
             if (gclcl2 != null && midderNode != null && midderNode.SelectSingleNode("Fywj") != null)
             {
-                XmlNode temp2Node = gclcl2;
-                for (int i = 0; i < temp2Node.ChildNodes.Count; i++)
+                for (int i = 0; i < gclcl2.ChildNodes.Count; i++)
                 {
-                    XmlNode tempNode = temp2Node.ChildNodes[i];
+                    XmlNode tempNode = gclcl2.ChildNodes[i];
                     // The row is looked up in the tender's fee summary.
                     XmlNode yusuanNode = GetNodeFromDataEntity(midderNode.SelectSingleNode("Fywj"), "FywjMx", "Xh", tempNode.Attributes["Xh"].Value);
                     if (yusuanNode == null)
@@ -1676,7 +1675,7 @@ namespace NORMERIX.QdBusiness.NanJing
                 if (!IsEQ(Je, qdSingleTotal))
                 {
                     propertyMsg = string.Format("组织措施标题{0} {1}", bidSecionNode.Attributes["Xh"].Value, bidSecionNode.Attributes["Mc"].Value);
-                    addSingelMessageMsg("措施项目", "计算错误", propertyMsg, string.Format("金额{0}不等于其子项金额之和{1}", Je, (double)qdSingleTotal));
+                    addSingelMessageMsg("措施项目", "计算错误", propertyMsg, string.Format("金额{0}不等于其子项金额之和{1}", Je, qdSingleTotal));
                     successFlag = false;
                 }
             }
@@ -2197,8 +2196,7 @@ namespace NORMERIX.QdBusiness.NanJing
                 // run stops and every later check is skipped.
                 if (dataNode1 == "")
                 {
-                    string tempNodePromptMsg = titleFBFX;
-                    addDataTable(tempNodePromptMsg, "单位工程名称[" + dataNode3 + "]|专业类别[" + dataNode4 + "]", "符合性错误", "", "单位工程编号不能为空");
+                    addDataTable(titleFBFX, "单位工程名称[" + dataNode3 + "]|专业类别[" + dataNode4 + "]", "符合性错误", "", "单位工程编号不能为空");
                     isLoad = false;
                     return;
                 }
