@@ -66,9 +66,9 @@ namespace NORMERIX.QdBusiness.NanJing
         /// 判断人材机是否出现误差
         /// </summary>
         /// <param name="gljItemNode"></param>
-        /// <param name="divNode"></param>
+        /// <param name="namePrefix"></param>
         /// <param name="itemTitle"></param>
-        private void YanZhengGldyJS(XmlNode gljItemNode, string divNode, string itemTitle)
+        private void YanZhengGldyJS(XmlNode gljItemNode, string namePrefix, string itemTitle)
         {
             // The combined unit price must equal the sum of the sub-item totals (Hj). Each cost
             // component must equal the sum of Sl × the component over the sub-items.
@@ -77,7 +77,7 @@ namespace NORMERIX.QdBusiness.NanJing
             for (int i = 0; i < rcj_money.Length; i++)
                 rcj_money[i] = 0.0;
             double qdmx_money = 0.0;
-            XmlNode gljqd = gljItemNode.SelectSingleNode(divNode + "xdezj");
+            XmlNode gljqd = gljItemNode.SelectSingleNode(namePrefix + "xdezj");
             if (gljqd != null)
             {
                 for (int i = gljqd.ChildNodes.Count - 1; i >= 0; i--)
@@ -123,7 +123,7 @@ namespace NORMERIX.QdBusiness.NanJing
             // children.
             bool successFlag = true;
             double hejiDouble = 0.0;
-            double singlePricd = 0.0;
+            double zgjHeji = 0.0;
             for (int i = Qdmx.ChildNodes.Count - 1; i >= 0; i--)
             {
                 // Bill items are keyed by bill code, and titles by name.
@@ -134,7 +134,7 @@ namespace NORMERIX.QdBusiness.NanJing
                 if (Qdmx.ChildNodes[i].Name == "Qdmx" || Qdmx.ChildNodes[i].Name == "Csxm2Mx")
                 {
                     hejiDouble += Convert.ToDouble(Qdmx.ChildNodes[i].Attributes["Zhhj"].Value);
-                    singlePricd += Convert.ToDouble(Qdmx.ChildNodes[i].Attributes["Zgj"].Value);
+                    zgjHeji += Convert.ToDouble(Qdmx.ChildNodes[i].Attributes["Zgj"].Value);
                     string Msg = string.Format("{0}{1}", MonthMsg, Qdmx.ChildNodes[i].Attributes[MonthMsgBm].Value);
                     YanZhengZhdj(Qdmx.ChildNodes[i], "Zhdj", Msg);
                     // The estimated-material cross-check runs only when the tender has a Clzg node
@@ -149,7 +149,7 @@ namespace NORMERIX.QdBusiness.NanJing
                     double hjTemp = Convert.ToDouble(Qdmx.ChildNodes[i].Attributes["Je"].Value);
                     double zgjTemp = Convert.ToDouble(Qdmx.ChildNodes[i].Attributes["Zgj"].Value);
                     hejiDouble += hjTemp;
-                    singlePricd += zgjTemp;
+                    zgjHeji += zgjTemp;
                     // A child title's Je and Zgj become the expected totals for its own recursion,
                     // and its label becomes that level's prompt. innerPrice is 0 below the top
                     // level.
@@ -159,9 +159,9 @@ namespace NORMERIX.QdBusiness.NanJing
             }
             // The estimated-price total and the combined price are checked independently, so one
             // row can produce two messages.
-            if (!IsEQ(qdSingleTotal, singlePricd))
+            if (!IsEQ(qdSingleTotal, zgjHeji))
             {
-                addSingelMessageMsg(gcmc, "计算错误", promptMsg, string.Format("暂估价{0}不等于其子项暂估价之和{1}", qdSingleTotal, singlePricd));
+                addSingelMessageMsg(gcmc, "计算错误", promptMsg, string.Format("暂估价{0}不等于其子项暂估价之和{1}", qdSingleTotal, zgjHeji));
                 successFlag = false;
             }
             // innerPrice adds amounts that are outside this tree. For measures it is the Csxm1
@@ -264,7 +264,7 @@ namespace NORMERIX.QdBusiness.NanJing
             DataColumn dataColumn;
             DataColumn dataColumn1;
             DataColumn dataColumn2;
-            string rcjhb_clbh = "";
+            string Qdbm = "";
             string Xh = "";
             double Rcjhl = 0.0;
             double Dj = 0.0;
@@ -308,7 +308,7 @@ namespace NORMERIX.QdBusiness.NanJing
                             for (int q = 0; q < QdNode.ChildNodes.Count; q++)
                             {
                                 XmlNode Qdmx = QdNode.ChildNodes[q];
-                                rcjhb_clbh = GetAttributeValue(Qdmx, "Qdbm").ToString();
+                                Qdbm = GetAttributeValue(Qdmx, "Qdbm").ToString();
                                 Xh = GetAttributeValue(Qdmx, "Xh").ToString();
                       
                                 for (int z = 0; z < Qdmx.ChildNodes.Count; z++)
@@ -333,7 +333,7 @@ namespace NORMERIX.QdBusiness.NanJing
                                                 catch
                                                 {
                                                     Dj = 0.0;
-                                                    addDataTable(rootName, "暂估材料", "计算错误", "序号：" + Xh + " | 清单编码：" + rcjhb_clbh + " | 人材机ID：" + GetAttributeValue(i_Qdxrcjhl, "RcjId").ToString(), string.Format("不存在此ID的暂估材料", Rcjhj, CalcRcjhj));
+                                                    addDataTable(rootName, "暂估材料", "计算错误", "序号：" + Xh + " | 清单编码：" + Qdbm + " | 人材机ID：" + GetAttributeValue(i_Qdxrcjhl, "RcjId").ToString(), string.Format("不存在此ID的暂估材料", Rcjhj, CalcRcjhj));
                                                     successFlag = false;
                                                 }
                                                 Rcjhj = System.Convert.ToDouble(GetAttributeValue(i_Qdxrcjhl, "Rcjhj").ToString());
@@ -347,7 +347,7 @@ namespace NORMERIX.QdBusiness.NanJing
                                                 CalcRcjhj = Round(CalcRcjhj, 2);
                                                 if (Rcjhj != CalcRcjhj)
                                                 {
-                                                    addDataTable(rootName, "暂估材料价格", "计算错误", "序号：" + Xh + " | 清单编码：" + rcjhb_clbh + " | 人材机ID：" + GetAttributeValue(i_Qdxrcjhl, "RcjId").ToString(), string.Format("分部分项人材机含量明细合价({0})不等于暂估材料单价×人材机含量的值({1})", Rcjhj, CalcRcjhj));
+                                                    addDataTable(rootName, "暂估材料价格", "计算错误", "序号：" + Xh + " | 清单编码：" + Qdbm + " | 人材机ID：" + GetAttributeValue(i_Qdxrcjhl, "RcjId").ToString(), string.Format("分部分项人材机含量明细合价({0})不等于暂估材料单价×人材机含量的值({1})", Rcjhj, CalcRcjhj));
                                                     successFlag = false;
                                                 }
                                             }
@@ -359,7 +359,7 @@ namespace NORMERIX.QdBusiness.NanJing
                         else if (QdNode.Name == "Qdmx")
                         {
                             XmlNode Qdmx = QdNode;
-                            rcjhb_clbh = GetAttributeValue(Qdmx, "Qdbm").ToString();
+                            Qdbm = GetAttributeValue(Qdmx, "Qdbm").ToString();
                             for (int z = 0; z < Qdmx.ChildNodes.Count; z++)
                             {
                                 if (Qdmx.ChildNodes[z].Name == "Qdxrcjhl")
@@ -379,7 +379,7 @@ namespace NORMERIX.QdBusiness.NanJing
                                             catch
                                             {
                                                 Dj = 0.0;
-                                                addDataTable(rootName, "暂估材料", "计算错误", "清单编码：" + rcjhb_clbh + "|人材机ID：" + GetAttributeValue(i_Qdxrcjhl, "RcjId").ToString(), "不存在此ID的暂估材料");
+                                                addDataTable(rootName, "暂估材料", "计算错误", "清单编码：" + Qdbm + "|人材机ID：" + GetAttributeValue(i_Qdxrcjhl, "RcjId").ToString(), "不存在此ID的暂估材料");
                                                 successFlag = false;
                                             }
                                             Rcjhj = System.Convert.ToDouble(GetAttributeValue(i_Qdxrcjhl, "Rcjhj").ToString());
@@ -388,7 +388,7 @@ namespace NORMERIX.QdBusiness.NanJing
                                             CalcRcjhj = Round(CalcRcjhj, 2);
                                             if (Rcjhj != CalcRcjhj)
                                             {
-                                                addDataTable(rootName, "暂估材料价格", "计算错误", "清单编码：" + rcjhb_clbh + "|人材机ID：" + GetAttributeValue(i_Qdxrcjhl, "RcjId").ToString(), string.Format("分部分项人材机含量明细合价({0})不等于暂估材料单价×人材机含量的值({1})", Rcjhj, CalcRcjhj));
+                                                addDataTable(rootName, "暂估材料价格", "计算错误", "清单编码：" + Qdbm + "|人材机ID：" + GetAttributeValue(i_Qdxrcjhl, "RcjId").ToString(), string.Format("分部分项人材机含量明细合价({0})不等于暂估材料单价×人材机含量的值({1})", Rcjhj, CalcRcjhj));
                                                 successFlag = false;
                                             }
                                         }
@@ -552,8 +552,8 @@ namespace NORMERIX.QdBusiness.NanJing
                                     {
                                         XmlNode tempXmlNode = itemNode.ChildNodes[m];
                                         XmlNode yusuan = GetCsxm2FromDataEntity(xn_preQd, tempXmlNode.Attributes["Xh"].Value);
-                                        string xmlb = tempXmlNode.Attributes["Xh"].Value;
-                                        if (xmlb == "1.1" || xmlb == "1.2" || xmlb == "1.3")
+                                        string xh = tempXmlNode.Attributes["Xh"].Value;
+                                        if (xh == "1.1" || xh == "1.2" || xh == "1.3")
                                         {
                                             if (yusuan == null)
                                             {
@@ -627,8 +627,8 @@ namespace NORMERIX.QdBusiness.NanJing
                                 {
                                     XmlNode tempXmlNode = itemNode.ChildNodes[m];
                                     XmlNode yusuan = GetCsxm2FromDataEntity(xn_qd, tempXmlNode.Attributes["Xh"].Value);
-                                    string xmlb = tempXmlNode.Attributes["Xh"].Value;
-                                    if (xmlb == "1.1" || xmlb == "1.2" || xmlb == "1.3")
+                                    string xh = tempXmlNode.Attributes["Xh"].Value;
+                                    if (xh == "1.1" || xh == "1.2" || xh == "1.3")
                                     {
                                         if (yusuan == null)
                                         {
@@ -1262,16 +1262,16 @@ namespace NORMERIX.QdBusiness.NanJing
         /// </summary>
         /// <param name="checkRootNode"></param>
         /// <param name="midderNode"></param>
-        /// <param name="gclcl2"></param>
+        /// <param name="fywjNode"></param>
         /// <returns></returns>
-        private void FywjCheck(XmlNode checkRootNode, XmlNode midderNode, XmlNode gclcl2)
+        private void FywjCheck(XmlNode checkRootNode, XmlNode midderNode, XmlNode fywjNode)
         {
             // The check runs only when the tender side has a fee summary.
-            if (gclcl2 != null && midderNode != null && midderNode.SelectSingleNode("Fywj") != null)
+            if (fywjNode != null && midderNode != null && midderNode.SelectSingleNode("Fywj") != null)
             {
-                for (int i = 0; i < gclcl2.ChildNodes.Count; i++)
+                for (int i = 0; i < fywjNode.ChildNodes.Count; i++)
                 {
-                    XmlNode tempNode = gclcl2.ChildNodes[i];
+                    XmlNode tempNode = fywjNode.ChildNodes[i];
                     // The row is looked up in the tender's fee summary.
                     XmlNode yusuanNode = GetNodeFromDataEntity(midderNode.SelectSingleNode("Fywj"), "FywjMx", "Xh", tempNode.Attributes["Xh"].Value);
                     if (yusuanNode == null)
@@ -1605,7 +1605,7 @@ namespace NORMERIX.QdBusiness.NanJing
             {
                 // This lookup is made for its side effect: it marks the matching tender child as
                 // used.
-                XmlNode preFbfx1 = GetNodeFromDataEntity(preNode, bidSecionNode.ChildNodes[i].Name, "Mc", bidSecionNode.ChildNodes[i].Attributes["Mc"].Value);
+                XmlNode preChildNode = GetNodeFromDataEntity(preNode, bidSecionNode.ChildNodes[i].Name, "Mc", bidSecionNode.ChildNodes[i].Attributes["Mc"].Value);
                 // 如果该节点为组织措施标题，而不是具体的组织措施
                 propertyMsg = null;
                 if (bidSecionNode.ChildNodes[i].Name == "Csxm1Bt")
@@ -1613,7 +1613,7 @@ namespace NORMERIX.QdBusiness.NanJing
                     propertyMsg = string.Format("组织措施标题{0} {1}", bidSecionNode.ChildNodes[i].Attributes["Xh"].Value, bidSecionNode.ChildNodes[i].Attributes["Mc"].Value);
                     // A title node is checked recursively. Its own Je, not the recursive total, is
                     // what adds to this level's total.
-                    if (!zzcsxmSingleCheckTreeNode(bidSecionNode.ChildNodes[i], preFbfx1, ref csqdhj))
+                    if (!zzcsxmSingleCheckTreeNode(bidSecionNode.ChildNodes[i], preChildNode, ref csqdhj))
                     {
                         successFlag = false;
                     }
@@ -1697,11 +1697,11 @@ namespace NORMERIX.QdBusiness.NanJing
         {
             if (rootNode != null)
             {
-                string test;
+                string itemTitle;
                 for (int i = rootNode.ChildNodes.Count - 1; i >= 0; i--)
                 {
                     XmlNode preChildNode = GetNodeFromDataEntity(preNode, rootNode.ChildNodes[i].Name, checkName, rootNode.ChildNodes[i].Attributes[checkName].Value);
-                    test = string.Format("{0} {1}", queryName, rootNode.ChildNodes[i].Attributes[checkName].Value);
+                    itemTitle = string.Format("{0} {1}", queryName, rootNode.ChildNodes[i].Attributes[checkName].Value);
                     // An extra item is reported only when there is a tender node to compare
                     // against.
                     if (preNode != null && preChildNode == null)
@@ -1720,7 +1720,7 @@ namespace NORMERIX.QdBusiness.NanJing
                         }
                         if (tempPropt != string.Empty)
                         {
-                            addSingelMessageMsg("其他项目", "符合性错误", test, tempPropt);
+                            addSingelMessageMsg("其他项目", "符合性错误", itemTitle, tempPropt);
                         }
                     }
                 }
@@ -1733,8 +1733,8 @@ namespace NORMERIX.QdBusiness.NanJing
                         // as missing.
                         if (GetAttributeValue(preNode.ChildNodes[i], "used") != "true")
                         {
-                            test = string.Format("{0} 少 {1}", queryName, preNode.ChildNodes[i].Attributes[checkName].Value);
-                            addSingelMessageMsg("其他项目", "符合性错误", test, "");
+                            itemTitle = string.Format("{0} 少 {1}", queryName, preNode.ChildNodes[i].Attributes[checkName].Value);
+                            addSingelMessageMsg("其他项目", "符合性错误", itemTitle, "");
                         }
                     }
                 }
@@ -1774,10 +1774,10 @@ namespace NORMERIX.QdBusiness.NanJing
                         {
                             tempPropt = string.Format("单位错误({0}->{1}) ", GetAttributeValue(preChildNode, "Dw"), GetAttributeValue(xn_itemMthXm.ChildNodes[i], "Dw"));
                         }
-                        string temp1 = xn_itemMthXm.ChildNodes[i].Attributes["Mc"].Value;
+                        string mc = xn_itemMthXm.ChildNodes[i].Attributes["Mc"].Value;
                         // Day-work and the general contractor service fee are priced by the
                         // bidder, so their amounts are not required to match the tender.
-                        if (temp1 != "计日工" && temp1 != "总承包服务费" && GetAttributeValue(xn_itemMthXm.ChildNodes[i], "Je") != GetAttributeValue(preChildNode, "Je"))
+                        if (mc != "计日工" && mc != "总承包服务费" && GetAttributeValue(xn_itemMthXm.ChildNodes[i], "Je") != GetAttributeValue(preChildNode, "Je"))
                         {
                             tempPropt += string.Format("金额错误({0}->{1}) ", GetAttributeValue(preChildNode, "Je"), GetAttributeValue(xn_itemMthXm.ChildNodes[i], "Je"));
                         }
@@ -2029,7 +2029,7 @@ namespace NORMERIX.QdBusiness.NanJing
                     {
                         XmlNode preChildNode = GetNodeFromDataEntity(midderNode, checkRootNode.ChildNodes[i].Name, "Mc", checkRootNode.ChildNodes[i].Attributes["Mc"].Value);
                         string msgTag = string.Format("规费税金项[{0} {1}]", checkRootNode.ChildNodes[i].Attributes["Xh"].Value, checkRootNode.ChildNodes[i].Attributes["Mc"].Value);
-                        string singleMassage = checkRootNode.ChildNodes[i].Attributes["Fyxlb"].Value;
+                        string fyxlb = checkRootNode.ChildNodes[i].Attributes["Fyxlb"].Value;
                         double findValue = Convert.ToDouble(checkRootNode.ChildNodes[i].Attributes["Je"].Value);
                         if (midderNode != null && preChildNode == null)
                         {
@@ -2073,7 +2073,7 @@ namespace NORMERIX.QdBusiness.NanJing
                 for (int q = 0; q < b4Gcl2s.ChildNodes.Count; q++)
                 {
                     bool findFlag = false;
-                    XmlNode gclcl2Node = null;
+                    XmlNode clzgNode = null;
                     int rc_index;
                     for (rc_index = 0; rc_index < afterNode.ChildNodes.Count; rc_index++)
                     {
@@ -2082,7 +2082,7 @@ namespace NORMERIX.QdBusiness.NanJing
                         if (afterNode.ChildNodes[rc_index].Attributes["RcjId"].Value == b4Gcl2s.ChildNodes[q].Attributes["RcjId"].Value)
                         {
                             findFlag = true;
-                            gclcl2Node = afterNode.ChildNodes[rc_index];
+                            clzgNode = afterNode.ChildNodes[rc_index];
                             break;
                         }
                     }
@@ -2095,15 +2095,15 @@ namespace NORMERIX.QdBusiness.NanJing
                     {
                         addDataTable(LocalMsg, "工料机暂估材料分析", "符合性检查", tempPropt, "该材料不应该为暂估材料");
                     }
-                    if (gclcl2Node != null)
+                    if (clzgNode != null)
                     {
                         double singleValue = 0.0; ;
                         try
                         {
-                            double tempTDouble = Convert.ToDouble(b4Gcl2s.ChildNodes[q].Attributes["Rcjhl"].Value);
+                            double rcjhl = Convert.ToDouble(b4Gcl2s.ChildNodes[q].Attributes["Rcjhl"].Value);
                             // A near-zero quantity would make the unit price undefined, so such a
                             // line is skipped.
-                            if (Math.Abs(tempTDouble) < 0.00001)
+                            if (Math.Abs(rcjhl) < 0.00001)
                             {
                                 continue;
                             }
@@ -2117,10 +2117,10 @@ namespace NORMERIX.QdBusiness.NanJing
                             singleValue = 0.0;
                             continue;
                         }
-                        double b4SingleDouble = Convert.ToDouble(gclcl2Node.Attributes["Dj"].Value);
-                        if (!IsEQ(singleValue, b4SingleDouble))
+                        double clzgDj = Convert.ToDouble(clzgNode.Attributes["Dj"].Value);
+                        if (!IsEQ(singleValue, clzgDj))
                         {
-                            addDataTable(LocalMsg, "工料机暂估材料分析", "符合性检查", tempPropt, string.Format("该暂估材料的单价应该为{0}，而不是{1}", b4SingleDouble, singleValue));
+                            addDataTable(LocalMsg, "工料机暂估材料分析", "符合性检查", tempPropt, string.Format("该暂估材料的单价应该为{0}，而不是{1}", clzgDj, singleValue));
                         }
                     }
                 }
@@ -2142,15 +2142,15 @@ namespace NORMERIX.QdBusiness.NanJing
             errorDataTable = CreateDataTableStruct();
             dataTable = errorDataTable;
 
-            XmlNode currentD3Node = xmlFile.DocumentElement.SelectSingleNode("JingJiBiao");// 节点路径
-            string tbzj = currentD3Node.SelectSingleNode("TouBiaoXx").Attributes["Tbzj"].InnerText.ToString();
+            XmlNode mainNode = xmlFile.DocumentElement.SelectSingleNode("JingJiBiao");// 节点路径
+            string tbzj = mainNode.SelectSingleNode("TouBiaoXx").Attributes["Tbzj"].InnerText.ToString();
             string xianJia = xmlPreFile.DocumentElement.SelectSingleNode("BiaoShu").Attributes["XianJia"].InnerText.ToString();
-            string titleFBFX = currentD3Node.Attributes["Xmmc"].Value;
-            XmlNode prePrt = null;
-            string dataNode1 = "";
-            string dataNode2 = "";
-            string dataNode3 = "";
-            string dataNode4 = "";
+            string xmmc = mainNode.Attributes["Xmmc"].Value;
+            XmlNode preGcxxNode = null;
+            string dwgcbh = "";
+            string dwgcmc = "";
+            string sGcmc = "";
+            string zylbMc = "";
             XmlNode everyDataMainNode = null;
 
             // 单位工程
@@ -2161,56 +2161,56 @@ namespace NORMERIX.QdBusiness.NanJing
             string zylb = string.Empty;
 
             Midevan.Sys.Common.UI.SplashScreen.SetTitleString("正在验证清单");
-            for (int curPosNumber = 0; curPosNumber < currentD3Node.ChildNodes.Count; curPosNumber++)
+            for (int curPosNumber = 0; curPosNumber < mainNode.ChildNodes.Count; curPosNumber++)
             {
-                if (currentD3Node.ChildNodes[curPosNumber].Name != "Gcxx")
+                if (mainNode.ChildNodes[curPosNumber].Name != "Gcxx")
                 {
                     continue;
                 }
-                everyDataMainNode = currentD3Node.ChildNodes[curPosNumber];
-                dataNode1 = GetAttributeValue(everyDataMainNode, "Dwgcbh");
-                dataNode2 = GetAttributeValue(everyDataMainNode, "Dwgcmc");
-                dataNode3 = GetAttributeValue(everyDataMainNode, "Gcmc");
-                dataNode3 = dataNode3 != "" ? dataNode3 : dataNode2;
-                LocalMsg = (dataNode1 != "" ? dataNode1 + " " : "") + dataNode2;
+                everyDataMainNode = mainNode.ChildNodes[curPosNumber];
+                dwgcbh = GetAttributeValue(everyDataMainNode, "Dwgcbh");
+                dwgcmc = GetAttributeValue(everyDataMainNode, "Dwgcmc");
+                sGcmc = GetAttributeValue(everyDataMainNode, "Gcmc");
+                sGcmc = sGcmc != "" ? sGcmc : dwgcmc;
+                LocalMsg = (dwgcbh != "" ? dwgcbh + " " : "") + dwgcmc;
                 zylb = GetAttributeValue(everyDataMainNode, "Zylb");
                 switch (zylb)
                 {
                     case "1":
-                        dataNode4 = "建筑工程";
+                        zylbMc = "建筑工程";
                         break;
                     case "2":
-                        dataNode4 = "装饰工程";
+                        zylbMc = "装饰工程";
                         break;
                     case "3":
-                        dataNode4 = "安装工程";
+                        zylbMc = "安装工程";
                         break;
                     case "4":
-                        dataNode4 = "市政工程";
+                        zylbMc = "市政工程";
                         break;
                     case "5":
-                        dataNode4 = "园林绿化工程";
+                        zylbMc = "园林绿化工程";
                         break;
                 }
                 // A unit project without a number cannot be matched with the tender, so the whole
                 // run stops and every later check is skipped.
-                if (dataNode1 == "")
+                if (dwgcbh == "")
                 {
-                    addDataTable(titleFBFX, "单位工程名称[" + dataNode3 + "]|专业类别[" + dataNode4 + "]", "符合性错误", "", "单位工程编号不能为空");
+                    addDataTable(xmmc, "单位工程名称[" + sGcmc + "]|专业类别[" + zylbMc + "]", "符合性错误", "", "单位工程编号不能为空");
                     isLoad = false;
                     return;
                 }
 
-                prePrt = GetNodeFromPreExcel(xmlPreFile, everyDataMainNode.Attributes["Dwgcbh"].Value);// 根据每个关键字，循环找符合的，是符合关键字的节点
+                preGcxxNode = GetNodeFromPreExcel(xmlPreFile, everyDataMainNode.Attributes["Dwgcbh"].Value);// 根据每个关键字，循环找符合的，是符合关键字的节点
 
                 // A unit project that is absent from the tender is reported as extra, and its
                 // detail checks are skipped.
-                if (xmlPreFile != null && prePrt == null)
+                if (xmlPreFile != null && preGcxxNode == null)
                 {
-                    addDataTable(titleFBFX, "单位工程", "符合性错误", "多" + everyDataMainNode.Attributes["Dwgcbh"].Value, string.Format("工程名称：{0}", everyDataMainNode.Attributes["Dwgcmc"].Value));
+                    addDataTable(xmmc, "单位工程", "符合性错误", "多" + everyDataMainNode.Attributes["Dwgcbh"].Value, string.Format("工程名称：{0}", everyDataMainNode.Attributes["Dwgcmc"].Value));
                     continue;
                 }
-                else if (prePrt != null)
+                else if (preGcxxNode != null)
                 {
                     propStr = string.Empty;
                     for (int curPosKey = 0; curPosKey < keyColumnNamesForSingle.Length; curPosKey++)
@@ -2220,9 +2220,9 @@ namespace NORMERIX.QdBusiness.NanJing
                         {
                             break;
                         }
-                        if (!Midevan.Sys.Common.Util.CommonUtils.CompareStringValue(GetAttributeValue(everyDataMainNode, keyColumnNamesForSingle[curPosKey]), GetAttributeValue(prePrt, keyColumnNamesForSingle[curPosKey])))
+                        if (!Midevan.Sys.Common.Util.CommonUtils.CompareStringValue(GetAttributeValue(everyDataMainNode, keyColumnNamesForSingle[curPosKey]), GetAttributeValue(preGcxxNode, keyColumnNamesForSingle[curPosKey])))
                         {
-                            propStr += string.Format("{0}错误({1}->{2}) ", keyColumnShowNamesForSingle[curPosKey], GetAttributeValue(prePrt, keyColumnNamesForSingle[curPosKey]), GetAttributeValue(everyDataMainNode, keyColumnNamesForSingle[curPosKey]));
+                            propStr += string.Format("{0}错误({1}->{2}) ", keyColumnShowNamesForSingle[curPosKey], GetAttributeValue(preGcxxNode, keyColumnNamesForSingle[curPosKey]), GetAttributeValue(everyDataMainNode, keyColumnNamesForSingle[curPosKey]));
                         }
                     }
                     if (propStr != string.Empty)
@@ -2230,7 +2230,7 @@ namespace NORMERIX.QdBusiness.NanJing
 
                     // The shared context must be initialised with this unit project and its tender
                     // counterpart before FbfxCheck, which reads the node lists from it.
-                    QdDataEntityContext.InitDataEntity(everyDataMainNode, prePrt, "");
+                    QdDataEntityContext.InitDataEntity(everyDataMainNode, preGcxxNode, "");
                     Midevan.Sys.Common.UI.SplashScreen.SetCommentaryString("验证分部分项工程量清单");
                     if (!FbfxCheck(LocalMsg))
                     {
@@ -2238,26 +2238,26 @@ namespace NORMERIX.QdBusiness.NanJing
                     }
                     Midevan.Sys.Common.UI.SplashScreen.SetCommentaryString("验证措施项目清单");
 
-                    if (!CheckQdMXAsPreQd(everyDataMainNode, prePrt, LocalMsg))
+                    if (!CheckQdMXAsPreQd(everyDataMainNode, preGcxxNode, LocalMsg))
                     {
                         isLoad = false;
                     }
 
                     Midevan.Sys.Common.UI.SplashScreen.SetCommentaryString("验证材料暂估价格");
-                    if (!ClzgCheck(everyDataMainNode, prePrt, LocalMsg))
+                    if (!ClzgCheck(everyDataMainNode, preGcxxNode, LocalMsg))
                     {
                         isLoad = false;
                     }
 
                     Midevan.Sys.Common.UI.SplashScreen.SetCommentaryString("验证规费税金项目清单");
 
-                    if (!GfsjCheck(everyDataMainNode, prePrt, LocalMsg))
+                    if (!GfsjCheck(everyDataMainNode, preGcxxNode, LocalMsg))
                     {
                         isLoad = false;
                     }
 
                     Midevan.Sys.Common.UI.SplashScreen.SetCommentaryString("验证发包人材料供应一览表");
-                    FbrgyclCheck(everyDataMainNode, prePrt, LocalMsg);
+                    FbrgyclCheck(everyDataMainNode, preGcxxNode, LocalMsg);
                 }
             }
 
@@ -2269,10 +2269,10 @@ namespace NORMERIX.QdBusiness.NanJing
                     XmlNode preNode = preLocalNode.ChildNodes[i];
                     // Unit projects are matched by number in both directions. This pass reports
                     // tender projects that the bid lacks.
-                    XmlNode tempPrt = GetNodeFromPreExcel(xmlFile, preNode.Attributes["Dwgcbh"].Value);
-                    if (xmlFile != null && tempPrt == null)
+                    XmlNode curGcxxNode = GetNodeFromPreExcel(xmlFile, preNode.Attributes["Dwgcbh"].Value);
+                    if (xmlFile != null && curGcxxNode == null)
                     {
-                        addDataTable(titleFBFX, "单位工程", "符合性错误", "少" + preNode.Attributes["Dwgcbh"].Value, string.Format("工程名称：{0}", preNode.Attributes["Dwgcmc"].Value));
+                        addDataTable(xmmc, "单位工程", "符合性错误", "少" + preNode.Attributes["Dwgcbh"].Value, string.Format("工程名称：{0}", preNode.Attributes["Dwgcmc"].Value));
                     }
                 }
             }
@@ -2281,55 +2281,55 @@ namespace NORMERIX.QdBusiness.NanJing
             // arithmetic errors on top of structural mismatches.
             if (isLoad)
             {
-                if (!TbzjCheck(currentD3Node, titleFBFX))
+                if (!TbzjCheck(mainNode, xmmc))
                 {
                     isLoad = false;
                 }
-                for (int curPosNumber = 0; curPosNumber < currentD3Node.ChildNodes.Count; curPosNumber++)
+                for (int curPosNumber = 0; curPosNumber < mainNode.ChildNodes.Count; curPosNumber++)
                 {
-                    if (currentD3Node.ChildNodes[curPosNumber].Name != "Gcxx")
+                    if (mainNode.ChildNodes[curPosNumber].Name != "Gcxx")
                     {
                         continue;
                     }
-                    everyDataMainNode = currentD3Node.ChildNodes[curPosNumber];
-                    dataNode1 = GetAttributeValue(everyDataMainNode, "Dwgcbh");
-                    dataNode2 = GetAttributeValue(everyDataMainNode, "Dwgcmc");
-                    dataNode3 = GetAttributeValue(everyDataMainNode, "Gcmc");
-                    dataNode3 = dataNode3 != "" ? dataNode3 : dataNode2;
-                    LocalMsg = (dataNode1 != "" ? dataNode1 + " " : "") + dataNode2;
+                    everyDataMainNode = mainNode.ChildNodes[curPosNumber];
+                    dwgcbh = GetAttributeValue(everyDataMainNode, "Dwgcbh");
+                    dwgcmc = GetAttributeValue(everyDataMainNode, "Dwgcmc");
+                    sGcmc = GetAttributeValue(everyDataMainNode, "Gcmc");
+                    sGcmc = sGcmc != "" ? sGcmc : dwgcmc;
+                    LocalMsg = (dwgcbh != "" ? dwgcbh + " " : "") + dwgcmc;
                     // The tender counterpart is looked up again because the first pass did not
                     // keep it.
-                    prePrt = GetNodeFromPreExcel(xmlPreFile, everyDataMainNode.Attributes["Dwgcbh"].Value);
-                    if (prePrt != null)
+                    preGcxxNode = GetNodeFromPreExcel(xmlPreFile, everyDataMainNode.Attributes["Dwgcbh"].Value);
+                    if (preGcxxNode != null)
                     {
                         SplashScreen.SetTitleString(curPosNumber.ToString());
                         SplashScreen.SetCommentaryString("验证 单位工程费汇总表");
-                        XmlNode rootDataNode = everyDataMainNode.SelectSingleNode("Fywj");
+                        XmlNode fywjNode = everyDataMainNode.SelectSingleNode("Fywj");
 
-                        if (!FywjNodeCheck(rootDataNode, LocalMsg))
+                        if (!FywjNodeCheck(fywjNode, LocalMsg))
                         {
                             isLoad = false;
                         }
                         else
                         {
                             SplashScreen.SetCommentaryString("验证 分部分项清单项目合价");
-                            if (!FbfxHjCheck(everyDataMainNode, rootDataNode, LocalMsg))
+                            if (!FbfxHjCheck(everyDataMainNode, fywjNode, LocalMsg))
                             {
                                 isLoad = false;
                             }
                             SplashScreen.SetCommentaryString("验证 措施清单项目合价");
-                            if (!CsxmHjCheck(everyDataMainNode, rootDataNode, LocalMsg))
+                            if (!CsxmHjCheck(everyDataMainNode, fywjNode, LocalMsg))
                             {
                                 isLoad = false;
                             }
                             SplashScreen.SetCommentaryString("验证 其他项目合价");
-                            if (!QtxmHjCheck(everyDataMainNode, rootDataNode, LocalMsg))
+                            if (!QtxmHjCheck(everyDataMainNode, fywjNode, LocalMsg))
                             {
                                 isLoad = false;
                             }
-                            XmlNode otherConnectNode = everyDataMainNode.SelectSingleNode("Qtxm");
+                            XmlNode qtxmNode = everyDataMainNode.SelectSingleNode("Qtxm");
                             SplashScreen.SetCommentaryString("验证 零星项目合价");
-                            if (!JrgHjCheck(everyDataMainNode, otherConnectNode, LocalMsg))
+                            if (!JrgHjCheck(everyDataMainNode, qtxmNode, LocalMsg))
                             {
                                 isLoad = false;
                             }
@@ -2443,25 +2443,25 @@ namespace NORMERIX.QdBusiness.NanJing
             }
             // The cut works on the decimal text, so no binary rounding is applied after the half
             // unit is added.
-            string sx1 = dValue.ToString();//转换成成文本字符串
-            string[] ss1 = sx1.Split('.');//去掉小数点
-            int p = sx1.IndexOf('.');
-            if (p > 0)//如果包含小数点
+            string sValue = dValue.ToString();//转换成成文本字符串
+            string[] sParts = sValue.Split('.');//去掉小数点
+            int iDot = sValue.IndexOf('.');
+            if (iDot > 0)//如果包含小数点
             {
-                string s0 = ss1[0];
-                string s1 = ss1[1];
+                string sIntPart = sParts[0];
+                string sDecPart = sParts[1];
                 // Shorter fractions are kept as they are, so 2.5 stays 2.5 rather than being
                 // padded.
-                if (s1.Length > iDigits)
+                if (sDecPart.Length > iDigits)
                 {
-                    s1 = sx1.Substring(p + 1, iDigits);
+                    sDecPart = sValue.Substring(iDot + 1, iDigits);
                 }
-                dValue = Convert.ToDouble(s0 + "." + s1);
+                dValue = Convert.ToDouble(sIntPart + "." + sDecPart);
                 return dValue;
             }
             else
             {
-                dValue = Convert.ToDouble(sx1);
+                dValue = Convert.ToDouble(sValue);
                 return dValue;
             }
 
@@ -2541,14 +2541,14 @@ namespace NORMERIX.QdBusiness.NanJing
         /// <summary>
         /// 从底层节点中获找到节点，返回其子节点数组
         /// </summary>
-        /// <param name="queryNode"></param>
+        /// <param name="queryNodeList"></param>
         /// <param name="queryXmlName"></param>
         /// <param name="queryAttibuteName"></param>
         /// <param name="queryValue"></param>
         /// <returns></returns>
-        private XmlNodeList GetChildNodesFromDataEntity(XmlNodeList queryNode, string queryXmlName, string queryAttibuteName, string queryValue)
+        private XmlNodeList GetChildNodesFromDataEntity(XmlNodeList queryNodeList, string queryXmlName, string queryAttibuteName, string queryValue)
         {
-            XmlNode resultNode = GetChildNodeFromDataEntity(queryNode, queryXmlName, queryAttibuteName, queryValue);
+            XmlNode resultNode = GetChildNodeFromDataEntity(queryNodeList, queryXmlName, queryAttibuteName, queryValue);
             if (resultNode != null)
             {
                 return resultNode.ChildNodes;
@@ -2558,15 +2558,15 @@ namespace NORMERIX.QdBusiness.NanJing
         /// <summary>
         ///  按属性值查找节点
         /// </summary>
-        /// <param name="resultNode">要查询的节点数组</param>
+        /// <param name="queryNodeList">要查询的节点数组</param>
         /// <param name="queryAttibuteName">要查询节点下的属性名</param>
         /// <param name="queryValue">结果：value值</param>
         /// <returns>返回在xmlNode中查询的节点，遇到缺少该属性的节点时返回null</returns>
-        private XmlNode FindNodeByAttribute(XmlNodeList resultNode, string queryAttibuteName, string queryValue)
+        private XmlNode FindNodeByAttribute(XmlNodeList queryNodeList, string queryAttibuteName, string queryValue)
         {
             XmlNode findNodeFromRootNode = null;
             XmlAttribute queryXmlAttribute = null;
-            foreach (XmlNode singleSelectItem in resultNode)
+            foreach (XmlNode singleSelectItem in queryNodeList)
             {
                 queryXmlAttribute = singleSelectItem.Attributes[queryAttibuteName];
                 if (queryXmlAttribute == null)
@@ -2813,51 +2813,51 @@ namespace NORMERIX.QdBusiness.NanJing
         /// <summary>
         /// 在清单节点中按清单编码查找
         /// </summary>
-        /// <param name="queryColumnArr"></param>
+        /// <param name="qdNodeList"></param>
         /// <param name="queryValue"></param>
         /// <returns></returns>
-        private XmlNode FindQdNode(XmlNodeList queryColumnArr, string queryValue)
+        private XmlNode FindQdNode(XmlNodeList qdNodeList, string queryValue)
         {
-            XmlNode curMakerXmlNode = null;
+            XmlNode resultNode = null;
             XmlAttribute queryXmlAttribute = null;
             try
             {
-                foreach (XmlNode queryColumn in queryColumnArr)
+                foreach (XmlNode qdNode in qdNodeList)
                 {
-                    if (queryColumn.Name == "QdBt")
+                    if (qdNode.Name == "QdBt")
                     {
                         // A title is searched through its child items. The search moves on to the
                         // next title if none match.
-                        curMakerXmlNode = FindNodeByAttribute(queryColumn.ChildNodes, "Qdbm", queryValue);
-                        if (curMakerXmlNode == null)
+                        resultNode = FindNodeByAttribute(qdNode.ChildNodes, "Qdbm", queryValue);
+                        if (resultNode == null)
                         {
                             continue;
                         }
                         else
                         {
-                            return curMakerXmlNode;
+                            return resultNode;
                         }
                     }
-                    if (queryColumn.Name == "Qdmx")
+                    if (qdNode.Name == "Qdmx")
                     {
-                        queryXmlAttribute = queryColumn.Attributes["Qdbm"];
+                        queryXmlAttribute = qdNode.Attributes["Qdbm"];
                         if (queryXmlAttribute == null)
                         {
-                            return curMakerXmlNode;
+                            return resultNode;
                         }
                         // Stand-alone items are compared after trimming.
                         if (queryXmlAttribute.Value.Trim() == queryValue.Trim())
                         {
-                            return queryColumn;
+                            return qdNode;
                         }
                     }
                 }
-                return curMakerXmlNode;
+                return resultNode;
             }
             catch (Exception err)
             {
                 Midevan.Sys.Log.OutputLog.WriteErrorMessage("", "", err);
-                return curMakerXmlNode;
+                return resultNode;
             }
         }
 
