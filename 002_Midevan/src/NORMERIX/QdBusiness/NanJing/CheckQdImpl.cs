@@ -28,11 +28,11 @@ namespace NORMERIX.QdBusiness.NanJing
         /// <summary>  
         /// 明细项名称
         /// </summary>  
-        private string MonthMsg = "清单";
+        private string MxMsg = "清单";
         /// <summary>  
         /// 明细项编码属性
         /// </summary>  
-        private string MonthMsgBm = "Qdbm";
+        private string MxMsgBm = "Qdbm";
         /// <summary>  
         /// 父节点
         /// </summary>  
@@ -135,7 +135,7 @@ namespace NORMERIX.QdBusiness.NanJing
                 {
                     hejiDouble += Convert.ToDouble(Qdmx.ChildNodes[i].Attributes["Zhhj"].Value);
                     zgjHeji += Convert.ToDouble(Qdmx.ChildNodes[i].Attributes["Zgj"].Value);
-                    string Msg = string.Format("{0}{1}", MonthMsg, Qdmx.ChildNodes[i].Attributes[MonthMsgBm].Value);
+                    string Msg = string.Format("{0}{1}", MxMsg, Qdmx.ChildNodes[i].Attributes[MxMsgBm].Value);
                     YanZhengZhdj(Qdmx.ChildNodes[i], "Zhdj", Msg);
                     // The estimated-material cross-check runs only when the tender has a Clzg node
                     // to compare with.
@@ -672,8 +672,8 @@ namespace NORMERIX.QdBusiness.NanJing
             // items.
             gcmc = "措施项目";
             gclbMsg = "技术措施标题";
-            MonthMsg = "技术措施";
-            MonthMsgBm = "Xh";
+            MxMsg = "技术措施";
+            MxMsgBm = "Xh";
             double qdSinglePrice = 0.0;
             double qdSingleTotal = 0.0;
             if (fywjNode != null)
@@ -1022,8 +1022,8 @@ namespace NORMERIX.QdBusiness.NanJing
             // check may have changed them.
             gcmc = "分部分项";
             gclbMsg = "分部";
-            MonthMsg = "清单";
-            MonthMsgBm = "Qdbm";
+            MxMsg = "清单";
+            MxMsgBm = "Qdbm";
             double qdSinglePrice = 0.0;
             double qdSingleTotal = 0.0;
             if (fywjNode != null)
@@ -2086,7 +2086,7 @@ namespace NORMERIX.QdBusiness.NanJing
                             break;
                         }
                     }
-                    string tempPropt = string.Format("{0}{1}下资源{2}", MonthMsg, b4Node.Attributes[keyName].Value, GetRcjFromItemNode(b4Gcl2s.ChildNodes[q].Attributes["RcjId"].Value, gcxxNode.SelectSingleNode("Rcjhz")));
+                    string tempPropt = string.Format("{0}{1}下资源{2}", MxMsg, b4Node.Attributes[keyName].Value, GetRcjFromItemNode(b4Gcl2s.ChildNodes[q].Attributes["RcjId"].Value, gcxxNode.SelectSingleNode("Rcjhz")));
                     if (findFlag && !Convert.ToBoolean(b4Gcl2s.ChildNodes[q].Attributes["Zgjbz"].Value))
                     {
                         addDataTable(LocalMsg, "工料机暂估材料分析", "符合性检查", tempPropt, "该材料应该为暂估材料");
