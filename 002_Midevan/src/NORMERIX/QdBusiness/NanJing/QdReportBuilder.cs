@@ -40,7 +40,7 @@ namespace NORMERIX.QdBusiness.NanJing
 
         int nDefaultYear = 2008;
 
-        public Cell FCell = (Cell)(new CellClass());
+        public Cell FCell = new CellClass();
 
         int iFileType = 1;
 
@@ -992,7 +992,7 @@ namespace NORMERIX.QdBusiness.NanJing
                     rowIndex++;
                 }
             }
-            FCell.S(5, rowIndex, nSheetNumber, FormatUtils.formateMoney((double)(QdDataEntityContext.GetArrPrice()[5] + QdDataEntityContext.GetArrPrice()[6])));
+            FCell.S(5, rowIndex, nSheetNumber, FormatUtils.formateMoney(QdDataEntityContext.GetArrPrice()[5] + QdDataEntityContext.GetArrPrice()[6]));
         }
 
         /// <summary>
