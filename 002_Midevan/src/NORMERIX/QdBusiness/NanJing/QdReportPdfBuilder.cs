@@ -240,9 +240,7 @@ namespace NORMERIX.QdBusiness.NanJing
             ExportPdfs(AXmlFile, sTempPdfDir,AFileType);
             File.Delete(AOutPdfFile);
             //合并转化后的子pdf文件
-            bool isSuccess = MergePdf( sTempPdfDir, AOutPdfFile);
-
-            return isSuccess;
+            return MergePdf( sTempPdfDir, AOutPdfFile);
             
         }
     }
