@@ -192,12 +192,12 @@ namespace NORMERIX.QdBusiness.NanJing
                 return "零圆整";
             else
             {
-                string stemp = XmlConstance.Space_One;
+                string sSign = XmlConstance.Space_One;
                 // Once zero is excluded, anything below the threshold is negative. The sign
                 // becomes 负, and the absolute value, rounded to 2 places, is converted.
                 if (Currnum < 1.0E-20)
-                    stemp = "负";
-                return stemp + this.StringToChnNum(Math.Abs(Math.Round(Currnum, 2)).ToString());
+                    sSign = "负";
+                return sSign + this.StringToChnNum(Math.Abs(Math.Round(Currnum, 2)).ToString());
             }
         }
 
@@ -271,7 +271,7 @@ namespace NORMERIX.QdBusiness.NanJing
             for (nTemp = 0; nTemp < totals.Length; nTemp++)
                 totals[nTemp] = 0.0;
             XmlNodeList fywjNodeList = null;
-            XmlNode xmlTemp = null;
+            XmlNode safetyFeeNode = null;
             for (nTemp = 0; nTemp < xmlJingJiBiaoNode.ChildNodes.Count; nTemp++)
             {
                 XmlNode gcxxNode = xmlJingJiBiaoNode.ChildNodes[nTemp];
@@ -297,11 +297,11 @@ namespace NORMERIX.QdBusiness.NanJing
                             totals[3] += Convert.ToDouble(fywjNode.Attributes[XmlConstance.AttributeName_Je].Value);
                         }
                     }
-                    xmlTemp = FindSafetyFeeNode(gcxxNode.SelectSingleNode("Csxm/Csxm1").ChildNodes);
-                    if (xmlTemp != null)
+                    safetyFeeNode = FindSafetyFeeNode(gcxxNode.SelectSingleNode("Csxm/Csxm1").ChildNodes);
+                    if (safetyFeeNode != null)
                     {
-                        double dTempValue = Convert.ToDouble(xmlTemp.Attributes[XmlConstance.AttributeName_Je].Value);
-                        totals[2] += dTempValue;
+                        double dSafetyFee = Convert.ToDouble(safetyFeeNode.Attributes[XmlConstance.AttributeName_Je].Value);
+                        totals[2] += dSafetyFee;
                     }
                     if (xmlForCompare != null)
                     {
@@ -669,7 +669,7 @@ namespace NORMERIX.QdBusiness.NanJing
             for (nTemp = 0; nTemp < totals.Length; nTemp++)
                 totals[nTemp] = 0.0;
             XmlNodeList fywjNodeList = null;
-            XmlNode xmlTemp = null;
+            XmlNode safetyFeeNode = null;
             for (nTemp = 0; nTemp < xmlJingJiBiaoNode.ChildNodes.Count; nTemp++)
             {
                 XmlNode gcxxNode = xmlJingJiBiaoNode.ChildNodes[nTemp];
@@ -703,12 +703,12 @@ namespace NORMERIX.QdBusiness.NanJing
                             totals[3] += Convert.ToDouble(fywjNodeList[j].Attributes[XmlConstance.AttributeName_Je].Value);
                         }
                     }
-                    xmlTemp = FindSafetyFeeNode(gcxxNode.SelectSingleNode("Csxm").SelectSingleNode("Csxm1").ChildNodes);
-                    if (xmlTemp != null)
+                    safetyFeeNode = FindSafetyFeeNode(gcxxNode.SelectSingleNode("Csxm").SelectSingleNode("Csxm1").ChildNodes);
+                    if (safetyFeeNode != null)
                     {
-                        double dTempValue = Convert.ToDouble(xmlTemp.Attributes[XmlConstance.AttributeName_Je].Value);
-                        SetNumber(5, rowCursor + dwgcNodeCount, nSheetNumber, dTempValue);
-                        totals[2] += dTempValue;
+                        double dSafetyFee = Convert.ToDouble(safetyFeeNode.Attributes[XmlConstance.AttributeName_Je].Value);
+                        SetNumber(5, rowCursor + dwgcNodeCount, nSheetNumber, dSafetyFee);
+                        totals[2] += dSafetyFee;
                     }
 
                     if (xmlForCompare != null)
@@ -1805,8 +1805,8 @@ namespace NORMERIX.QdBusiness.NanJing
             {
                 // Each character is assumed to be an ASCII digit. Any other character produces an
                 // index outside chnDigits.
-                int nTmp = preString[i] - '0';
-                if (nTmp == 0)
+                int nDigit = preString[i] - '0';
+                if (nDigit == 0)
                 {
                     bRealBegin = true;
                 }
@@ -1815,7 +1815,7 @@ namespace NORMERIX.QdBusiness.NanJing
                     // A single 零 stands in for a whole run of zeros, and only when a non-zero
                     // digit follows it. Trailing zeros therefore add nothing.
                     if (bRealBegin) strTmp = strTmp + "零";
-                    strTmp = strTmp + chnDigits[nTmp] + suffixString.Substring(nLen - 1 - i, 1);
+                    strTmp = strTmp + chnDigits[nDigit] + suffixString.Substring(nLen - 1 - i, 1);
                     bRealBegin = false;
                 }
             }
@@ -1882,14 +1882,14 @@ namespace NORMERIX.QdBusiness.NanJing
         /// Looks up the unit project with the same Dwgcbh in the comparison file. It returns null
         /// when no comparison file is loaded or the number is the empty default.
         /// </summary>
-        private XmlNode FindCompareDwgcNode(string strName)
+        private XmlNode FindCompareDwgcNode(string strDwgcbh)
         {
-            if (xmlForCompare != null && strName != XmlConstance.Space_One)
+            if (xmlForCompare != null && strDwgcbh != XmlConstance.Space_One)
             {
                 XmlNode jingJiBiaoNode = xmlForCompare.DocumentElement.SelectSingleNode("JingJiBiao");
                 for (int i = 0; i < jingJiBiaoNode.ChildNodes.Count; i++)
                 {
-                    if (jingJiBiaoNode.ChildNodes[i].Name == "Gcxx" && jingJiBiaoNode.ChildNodes[i].Attributes["Dwgcbh"].Value == strName)
+                    if (jingJiBiaoNode.ChildNodes[i].Name == "Gcxx" && jingJiBiaoNode.ChildNodes[i].Attributes["Dwgcbh"].Value == strDwgcbh)
                     {
                         return jingJiBiaoNode.ChildNodes[i];
                     }
@@ -1902,10 +1902,10 @@ namespace NORMERIX.QdBusiness.NanJing
         /// Depth-first search through Csxm1Bt groups for the first node whose Mc contains "安全文明".
         /// It returns null if there is none.
         /// </summary>
-        private XmlNode FindSafetyFeeNode(XmlNodeList srcNode)
+        private XmlNode FindSafetyFeeNode(XmlNodeList nodeList)
         {
             XmlNode foundNode = null;
-            foreach (XmlNode childNode in srcNode)
+            foreach (XmlNode childNode in nodeList)
             {
                 if (GetAttributeValue(childNode.Attributes[XmlConstance.AttributeName_Mc]).Contains("安全文明"))
                 {
@@ -2337,23 +2337,23 @@ namespace NORMERIX.QdBusiness.NanJing
         /// The anchor gets the "m" id and the iframe the "a" id. An empty project index marks a
         /// bid-section report, which takes project number 0.
         /// </summary>
-        private string BuildIframeHtml(string scrPath, string projectIndex, string reportIndex)
+        private string BuildIframeHtml(string srcPath, string projectIndex, string reportIndex)
         {
-            string linkName = XmlConstance.Space_One;
-            string iframeName = XmlConstance.Space_One;
+            string iframeId = XmlConstance.Space_One;
+            string anchorId = XmlConstance.Space_One;
 
             if (projectIndex != XmlConstance.Space_One)
             {
-                linkName = "a" + projectIndex + "-" + reportIndex;
-                iframeName = "m" + projectIndex + "-" + reportIndex;
+                iframeId = "a" + projectIndex + "-" + reportIndex;
+                anchorId = "m" + projectIndex + "-" + reportIndex;
             }
             else
             {
-                linkName = "a0-" + reportIndex;
-                iframeName = "m0-" + reportIndex;
+                iframeId = "a0-" + reportIndex;
+                anchorId = "m0-" + reportIndex;
             }
-            return "<div><span><a id=\"" + iframeName + "\" name=\"Introduction\" class=\"bookmark\">" + scrPath + "</a></span>   <iframe id=\"" + linkName
-                    + "\" src=\"" + scrPath + "\" width=\"100%\" onreadystatechange=\"frmHeight('" + linkName
+            return "<div><span><a id=\"" + anchorId + "\" name=\"Introduction\" class=\"bookmark\">" + srcPath + "</a></span>   <iframe id=\"" + iframeId
+                    + "\" src=\"" + srcPath + "\" width=\"100%\" onreadystatechange=\"frmHeight('" + iframeId
                     + "')\"  frameborder=\"no\" ></iframe></div>";
         }
 
