@@ -22,20 +22,20 @@ namespace NORMERIX.QdBusiness.NanJing
         /// <summary>
         /// 添加书签
         /// </summary>
-        /// <param name="iNumBookMark"></param>
+        /// <param name="iDestDoc"></param>
         /// <param name="sFilePath"></param>
         /// <param name="sBookMark"></param>
         /// <param name="sParentMark"></param>
         /// <param name="currentPage"></param>
         /// <returns></returns>
-        private int InsertPdf(int iNumBookMark, string sFilePath, string sBookMark, string sParentMark, int currentPage)
+        private int InsertPdf(int iDestDoc, string sFilePath, string sBookMark, string sParentMark, int currentPage)
         {
             int sourceDoc;
             int pageCount;
             int destPdf;
             int fileSourcePageCount;
             // Determine page counts
-            XCPro35_Defs.PXCp_GetPagesCount(iNumBookMark, out pageCount);
+            XCPro35_Defs.PXCp_GetPagesCount(iDestDoc, out pageCount);
 
             // Open source document and insert new pages in dest doc
             XCPro35_Defs.PXCp_Init(out sourceDoc, XCPro35_Defs.g_RegKey, XCPro35_Defs.g_DevCode);
@@ -51,17 +51,17 @@ namespace NORMERIX.QdBusiness.NanJing
             ranges[0].InsertBefore = -1;
             
             // Copy pages
-            XCPro35_Defs.PXCp_InsertPagesTo(sourceDoc, iNumBookMark, ranges, 1,
+            XCPro35_Defs.PXCp_InsertPagesTo(sourceDoc, iDestDoc, ranges, 1,
                 0);
             XCPro35_Defs.PXCp_Delete(sourceDoc);
             sourceDoc = 0;
             int newSubPage = currentPage;
             if (sParentMark != "")
             {
-                newSubPage = InsertBookMarkToPDF(iNumBookMark, currentPage, 6, pageCount, sParentMark);
+                newSubPage = InsertBookMarkToPDF(iDestDoc, currentPage, 6, pageCount, sParentMark);
             }
 
-            InsertBookMarkToPDF(iNumBookMark, newSubPage, 6, pageCount, sBookMark);
+            InsertBookMarkToPDF(iDestDoc, newSubPage, 6, pageCount, sBookMark);
             return newSubPage;
         }
 
@@ -85,14 +85,14 @@ namespace NORMERIX.QdBusiness.NanJing
         /// <param name="nDocId"></param>
         /// <param name="nPosition"></param>
         /// <param name="nBookmarkStyle"></param>
-        /// <param name="pageCount"></param>
+        /// <param name="nPageNumber"></param>
         /// <param name="sBookmarkTitle"></param>
         /// <returns></returns>
-        private int InsertBookMarkToPDF(int nDocId, int nPosition, int nBookmarkStyle, int pageCount, string sBookmarkTitle)
+        private int InsertBookMarkToPDF(int nDocId, int nPosition, int nBookmarkStyle, int nPageNumber, string sBookmarkTitle)
         {
             int newPosition = 0;
             XCPro35_Defs.PXCp_BMDestination BMDest = new XCPro35_Defs.PXCp_BMDestination();
-            BMDest.PageNumber = pageCount;
+            BMDest.PageNumber = nPageNumber;
             BMDest.Mask = 0; // no zoom;  
             BMDest.Left = 0;
             BMDest.Top = 0;
@@ -144,7 +144,7 @@ namespace NORMERIX.QdBusiness.NanJing
         /// <param name="AOutPdfFile">输出PDF文件名</param>
         public bool MergePdf(string APdfPath, string AOutPdfFile)
         {
-            int iNumBookMark = 0;
+            int iDestDoc = 0;
             try
             {
                 XmlDocument xDoc = new XmlDocument();
@@ -152,7 +152,7 @@ namespace NORMERIX.QdBusiness.NanJing
                 int beginPageByMark = 0;
                 int beginPage = 0;
 
-                XCPro35_Defs.PXCp_Init(out iNumBookMark, XCPro35_Defs.g_RegKey, XCPro35_Defs.g_DevCode);
+                XCPro35_Defs.PXCp_Init(out iDestDoc, XCPro35_Defs.g_RegKey, XCPro35_Defs.g_DevCode);
                 SplashScreen.SetTitleString("正在合并文件");
                 for (int i = 0; i < xDoc.DocumentElement.ChildNodes.Count; i++)
                 {
@@ -162,7 +162,7 @@ namespace NORMERIX.QdBusiness.NanJing
                     if (xDoc.DocumentElement.ChildNodes[i].Name == "Rpt")
                     {
                         SplashScreen.SetCommentaryString(sBookMark);
-                        InsertPdf(iNumBookMark, APdfPath + sBookMark+".pdf", sBookMark, "", beginPage);
+                        InsertPdf(iDestDoc, APdfPath + sBookMark+".pdf", sBookMark, "", beginPage);
                     }
                     else
                     {
@@ -176,51 +176,51 @@ namespace NORMERIX.QdBusiness.NanJing
 
                             SplashScreen.SetCommentaryString(childMark);
 
-                            beginPage = InsertPdf(iNumBookMark, APdfPath + childMark + ".pdf",childMark,sBookMark, beginPage);
+                            beginPage = InsertPdf(iDestDoc, APdfPath + childMark + ".pdf",childMark,sBookMark, beginPage);
                             beginPageByMark++;
                         }
                     }
                 }
 
                 //输出结果的pdf
-                XCPro35_Defs.PXCp_FinishReadDocument(iNumBookMark, 0);
-                XCPro35_Defs.PXCp_WriteDocumentW(iNumBookMark, AOutPdfFile, XCPro35_Defs.PXCp_CreationDisposition.PXCp_CreationDisposition_Overwrite, 0);
-                XCPro35_Defs.PXCp_Delete(iNumBookMark);
-                iNumBookMark = 0;
+                XCPro35_Defs.PXCp_FinishReadDocument(iDestDoc, 0);
+                XCPro35_Defs.PXCp_WriteDocumentW(iDestDoc, AOutPdfFile, XCPro35_Defs.PXCp_CreationDisposition.PXCp_CreationDisposition_Overwrite, 0);
+                XCPro35_Defs.PXCp_Delete(iDestDoc);
+                iDestDoc = 0;
 
                 return true;
             }
             catch (Exception ex)
             {
-                if (iNumBookMark != 0) XCPro35_Defs.PXCp_Delete(iNumBookMark);
+                if (iDestDoc != 0) XCPro35_Defs.PXCp_Delete(iDestDoc);
                 MessageBox.Show(ex.Message, "错误提示", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return false;
             }
         }
         public void MergePdf(List<string> pdfFileNameList, List<string> bookMarkList, string outPdfFileName)
         {
-            int iNumBookMark = 0;
+            int iDestDoc = 0;
             try
             {
-                XCPro35_Defs.PXCp_Init(out iNumBookMark,XCPro35_Defs.g_RegKey, XCPro35_Defs.g_DevCode);
+                XCPro35_Defs.PXCp_Init(out iDestDoc,XCPro35_Defs.g_RegKey, XCPro35_Defs.g_DevCode);
 
                 int beginPage = 0;
                 for (int i = 0; i < pdfFileNameList.Count; i++)
                 {
                     beginPage = 0;
                     string sBookMark = bookMarkList[i];
-                    InsertPdf(iNumBookMark, pdfFileNameList[i], sBookMark, "", beginPage);                   
+                    InsertPdf(iDestDoc, pdfFileNameList[i], sBookMark, "", beginPage);                   
                 }
 
                 //输出结果的pdf
-                XCPro35_Defs.PXCp_FinishReadDocument(iNumBookMark, 0);
-                XCPro35_Defs.PXCp_WriteDocumentW(iNumBookMark, outPdfFileName, XCPro35_Defs.PXCp_CreationDisposition.PXCp_CreationDisposition_Overwrite, 0);
-                XCPro35_Defs.PXCp_Delete(iNumBookMark);
-                iNumBookMark = 0;
+                XCPro35_Defs.PXCp_FinishReadDocument(iDestDoc, 0);
+                XCPro35_Defs.PXCp_WriteDocumentW(iDestDoc, outPdfFileName, XCPro35_Defs.PXCp_CreationDisposition.PXCp_CreationDisposition_Overwrite, 0);
+                XCPro35_Defs.PXCp_Delete(iDestDoc);
+                iDestDoc = 0;
             }
             catch (Exception ex)
             {
-                if (iNumBookMark != 0) XCPro35_Defs.PXCp_Delete(iNumBookMark);
+                if (iDestDoc != 0) XCPro35_Defs.PXCp_Delete(iDestDoc);
                 throw ex;
             }
         }
