@@ -168,28 +168,28 @@ namespace NORMERIX.QdBusiness.NanJing
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CompareMeasures(XmlNode preDw, XmlNode curDw)
         {
-            XmlNode curCs1Node = null;
+            XmlNode curNode = null;
             if (curDw != null)
             {
                 // If curDw exists, it must contain Csxm. SelectSingleNode returns null when it is
                 // missing, and the chained call would then throw.
-                curCs1Node = curDw.SelectSingleNode("Csxm").SelectSingleNode("Csxm1");
+                curNode = curDw.SelectSingleNode("Csxm").SelectSingleNode("Csxm1");
             }
             currentTable = "措施项目清单与计价表（一）";
-            CompareMeasureList(preDw.SelectSingleNode("Csxm").SelectSingleNode("Csxm1"), curCs1Node);
+            CompareMeasureList(preDw.SelectSingleNode("Csxm").SelectSingleNode("Csxm1"), curNode);
             递归经存硬盘();
             currentTable = "措施项目清单与计价表（二）";
             titlePrefix = "标题 ";
             itemPrefix = "措施 ";
             // Reused for the Csxm2 lookup. It is reset so that a null curDw does not carry over
             // the Csxm1 node.
-            curCs1Node = null;
+            curNode = null;
             if (curDw != null)
             {
-                curCs1Node = curDw.SelectSingleNode("Csxm").SelectSingleNode("Csxm2");
+                curNode = curDw.SelectSingleNode("Csxm").SelectSingleNode("Csxm2");
             }
             XmlNode preNode = preDw.SelectSingleNode("Csxm").SelectSingleNode("Csxm2");
-            XmlNode currentNode = curCs1Node;
+            XmlNode currentNode = curNode;
             string itemkey = "Cs";
             string[] fields = { "Xh", "Xmtz", "Gcnr", "Jsgz", "Dw", "Sl" };
             string[] cols = { "序号", "项目特征", "工程内容", "计算规则", "单位", "数量" };
@@ -206,13 +206,13 @@ namespace NORMERIX.QdBusiness.NanJing
             currentTable = "分部分项工程量清单与计价表";
             titlePrefix = "分部 ";
             itemPrefix = "清单";
-            XmlNode curCs1Node = null;
+            XmlNode curNode = null;
             if (curDw != null)
             {
-                curCs1Node = curDw.SelectSingleNode("Qdxm");
+                curNode = curDw.SelectSingleNode("Qdxm");
             }
             XmlNode preNode = preDw.SelectSingleNode("Qdxm");
-            XmlNode currentNode = curCs1Node;
+            XmlNode currentNode = curNode;
             string itemkey = "Qd";
             string[] fields = { "Xh", "Mc", "Xmtz", "Gcnr", "Jsgz", "Dw", "Sl" };
             string[] cols = { "序号", "名称", "项目特征", "工程内容", "计算规则", "单位", "数量" };
@@ -229,13 +229,13 @@ namespace NORMERIX.QdBusiness.NanJing
             if (preDw != null)
             {
                 currentTable = "发包人供应材料一览表";
-                XmlNode curCs1Node = null;
+                XmlNode curNode = null;
                 if (curDw != null)
                 {
-                    curCs1Node = curDw.SelectSingleNode("Fbrgycl");
+                    curNode = curDw.SelectSingleNode("Fbrgycl");
                 }
                 XmlNode preNode = preDw.SelectSingleNode("Fbrgycl");
-                XmlNode currentNode = curCs1Node;
+                XmlNode currentNode = curNode;
                 string itemkey = "Clbh";
                 string[] fields = { "Xh", "RcjId", "Mc", "Ggxh", "Dw", "Dj", "Bz" };
                 string[] cols = { "序号", "资源Id", "名称", "规格型号", "单位", "单价", "备注" };
@@ -244,14 +244,14 @@ namespace NORMERIX.QdBusiness.NanJing
             }
         }
         /// <summary>
-        /// Here type is the xmlFile unit's Fywj and curDw is the xmlPreFile unit. Rows go straight
+        /// Here fywj is the xmlFile unit's Fywj and curDw is the xmlPreFile unit. Rows go straight
         /// into the table without the pending stack, so they keep forward document order. Nothing
         /// is reported unless both sides exist and the xmlPreFile unit has Fywj.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void CompareFeeSummary(XmlNode preDw, XmlNode curDw, XmlNode type)
+        private void CompareFeeSummary(XmlNode preDw, XmlNode curDw, XmlNode fywj)
         {
-            if (type != null && curDw != null)
+            if (fywj != null && curDw != null)
             {
                 XmlNode preFywj = curDw.SelectSingleNode("Fywj");
                 if (preFywj != null)
@@ -260,9 +260,9 @@ namespace NORMERIX.QdBusiness.NanJing
                     string itemName;
                     string[] comFields = { "Xh", "Fyxlb" };
                     string[] comCols = { "序号", "费用类别" };
-                    for (i = 0; i < type.ChildNodes.Count; i++)
+                    for (i = 0; i < fywj.ChildNodes.Count; i++)
                     {
-                        XmlNode feeNode = type.ChildNodes[i];
+                        XmlNode feeNode = fywj.ChildNodes[i];
                         // Matching is by Mc among FywjMx children only. Entries on the xmlFile
                         // side are not filtered by element name.
                         XmlNode preFeeNode = FindChild(preFywj, "FywjMx", "Mc", feeNode.Attributes["Mc"].Value);
@@ -315,12 +315,12 @@ namespace NORMERIX.QdBusiness.NanJing
         private void CompareFeesAndTaxes(XmlNode preDw, XmlNode curDw)
         {
             currentTable = "规费税金项目清单与计价表";
-            XmlNode curCs1Node = null;
+            XmlNode curNode = null;
             if (curDw != null)
             {
-                curCs1Node = curDw.SelectSingleNode("Gfsj");
+                curNode = curDw.SelectSingleNode("Gfsj");
             }
-            CompareFeeTaxItems(preDw.SelectSingleNode("Gfsj"), curCs1Node);
+            CompareFeeTaxItems(preDw.SelectSingleNode("Gfsj"), curNode);
             递归经存硬盘();
         }
         /// <summary>
@@ -328,9 +328,9 @@ namespace NORMERIX.QdBusiness.NanJing
         /// entries are compared on six fields. Everything is keyed by Mc, which must be present.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void CompareMeasureList(XmlNode type, XmlNode type1)
+        private void CompareMeasureList(XmlNode preComNode, XmlNode currentComNode)
         {
-            if (type != null)
+            if (preComNode != null)
             {
                 int i;
                 string itemName;
@@ -342,35 +342,35 @@ namespace NORMERIX.QdBusiness.NanJing
                 string[] comCols2 = { "序号", "单位", "计算基数", "计算基础", "费率", "项目类别" };
                 comFields = null;
                 comCols = null;
-                string strkey = "标题 ";
-                string strkey1 = "措施 ";
+                string strTitlePrefix = "标题 ";
+                string strItemPrefix = "措施 ";
                 string title = null;
-                for (i = type.ChildNodes.Count - 1; i >= 0; i--)
+                for (i = preComNode.ChildNodes.Count - 1; i >= 0; i--)
                 {
-                    // type1 may be null. FindChild then returns null, which leaves only the
+                    // currentComNode may be null. FindChild then returns null, which leaves only the
                     // removal/addition logic to decide.
-                    XmlNode matchNode = FindChild(type1, type.ChildNodes[i].Name, "Mc", type.ChildNodes[i].Attributes["Mc"].Value);
-                    if (type.ChildNodes[i].Name == "Csxm1Bt")
+                    XmlNode matchNode = FindChild(currentComNode, preComNode.ChildNodes[i].Name, "Mc", preComNode.ChildNodes[i].Attributes["Mc"].Value);
+                    if (preComNode.ChildNodes[i].Name == "Csxm1Bt")
                     {
                         comFields = comFields1;
                         comCols = comCols1;
-                        title = strkey + type.ChildNodes[i].Attributes["Mc"].Value;
-                        CompareMeasureList(type.ChildNodes[i], matchNode);
+                        title = strTitlePrefix + preComNode.ChildNodes[i].Attributes["Mc"].Value;
+                        CompareMeasureList(preComNode.ChildNodes[i], matchNode);
                     }
                     else
                     {
                         comFields = comFields2;
                         comCols = comCols2;
-                        title = strkey1 + type.ChildNodes[i].Attributes["Mc"].Value;
-                        string csvalue = type.ChildNodes[i].Attributes["Xmlb"].Value;
+                        title = strItemPrefix + preComNode.ChildNodes[i].Attributes["Mc"].Value;
+                        string csvalue = preComNode.ChildNodes[i].Attributes["Xmlb"].Value;
                     }
                     // The row title is "标题 " or "措施 " followed by Mc, e.g. "措施 安全文明施工".
-                    if (type1 != null && matchNode == null)
+                    if (currentComNode != null && matchNode == null)
                     {
                         itemName = string.Empty;
                         for (int j = 0; j < comFields.Length; j++)
                         {
-                            itemName += "" + comCols[j] + ":" + 取属性值(type.ChildNodes[i], comFields[j]) + " ";
+                            itemName += "" + comCols[j] + ":" + 取属性值(preComNode.ChildNodes[i], comFields[j]) + " ";
                         }
                         暂存增项(currentTable, title, itemName);
                     }
@@ -379,37 +379,37 @@ namespace NORMERIX.QdBusiness.NanJing
                         itemName = string.Empty;
                         for (int j = 0; j < comFields.Length; j++)
                         {
-                            if (取属性值(type.ChildNodes[i], comFields[j]) != 取属性值(matchNode, comFields[j]))
+                            if (取属性值(preComNode.ChildNodes[i], comFields[j]) != 取属性值(matchNode, comFields[j]))
                             {
-                                暂存内容变更(currentTable, title, comCols[j], 取属性值(matchNode, comFields[j]), 取属性值(type.ChildNodes[i], comFields[j]));
+                                暂存内容变更(currentTable, title, comCols[j], 取属性值(matchNode, comFields[j]), 取属性值(preComNode.ChildNodes[i], comFields[j]));
                             }
                         }
                     }
                 }
-                if (type1 != null)
+                if (currentComNode != null)
                 {
                     // Unmarked children of the other side are removed entries. Their field set is
                     // chosen from their own element name.
-                    for (i = type1.ChildNodes.Count - 1; i >= 0; i--)
+                    for (i = currentComNode.ChildNodes.Count - 1; i >= 0; i--)
                     {
-                        if (取属性值(type1.ChildNodes[i], "used") != "true")
+                        if (取属性值(currentComNode.ChildNodes[i], "used") != "true")
                         {
-                            if (type1.ChildNodes[i].Name == "Csxm1Bt")
+                            if (currentComNode.ChildNodes[i].Name == "Csxm1Bt")
                             {
                                 comFields = comFields1;
                                 comCols = comCols1;
-                                title = strkey + type1.ChildNodes[i].Attributes["Mc"].Value;
+                                title = strTitlePrefix + currentComNode.ChildNodes[i].Attributes["Mc"].Value;
                             }
                             else
                             {
                                 comFields = comFields2;
                                 comCols = comCols2;
-                                title = strkey1 + type1.ChildNodes[i].Attributes["Mc"].Value;
+                                title = strItemPrefix + currentComNode.ChildNodes[i].Attributes["Mc"].Value;
                             }
                             itemName = string.Empty;
                             for (int j = 0; j < comFields.Length; j++)
                             {
-                                itemName += "" + comCols[j] + ":" + 取属性值(type1.ChildNodes[i], comFields[j]) + " ";
+                                itemName += "" + comCols[j] + ":" + 取属性值(currentComNode.ChildNodes[i], comFields[j]) + " ";
                             }
                             暂存减项(currentTable, title, itemName);
                         }
@@ -422,50 +422,50 @@ namespace NORMERIX.QdBusiness.NanJing
         /// child on both sides must carry that attribute.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void CompareTable(XmlNode type, XmlNode type1, string itemKey, string[] comFields, string[] comCols)
+        private void CompareTable(XmlNode preComNode, XmlNode currentComNode, string itemKey, string[] comFields, string[] comCols)
         {
-            if (type != null)
+            if (preComNode != null)
             {
 
                 string itemName;
                 string itemTitle;
-                for (int i = type.ChildNodes.Count - 1; i >= 0; i--)
+                for (int i = preComNode.ChildNodes.Count - 1; i >= 0; i--)
                 {
-                    XmlNode preNode = FindChild(type1, type.ChildNodes[i].Name, itemKey, type.ChildNodes[i].Attributes[itemKey].Value);
-                    itemTitle = type.ChildNodes[i].Attributes[itemKey].Value;
-                    if (type1 != null && preNode == null)
+                    XmlNode matchNode = FindChild(currentComNode, preComNode.ChildNodes[i].Name, itemKey, preComNode.ChildNodes[i].Attributes[itemKey].Value);
+                    itemTitle = preComNode.ChildNodes[i].Attributes[itemKey].Value;
+                    if (currentComNode != null && matchNode == null)
                     {
                         itemName = string.Empty;
                         for (int j = 0; j < comFields.Length; j++)
                         {
-                            itemName += "" + comCols[j] + ":" + 取属性值(type.ChildNodes[i], comFields[j]) + " ";
+                            itemName += "" + comCols[j] + ":" + 取属性值(preComNode.ChildNodes[i], comFields[j]) + " ";
                         }
                         暂存增项(currentTable, itemTitle, itemName);
                     }
-                    else if (preNode != null)
+                    else if (matchNode != null)
                     {
                         itemName = string.Empty;
                         for (int j = 0; j < comFields.Length; j++)
                         {
-                            if (取属性值(type.ChildNodes[i], comFields[j]) != 取属性值(preNode, comFields[j]))
+                            if (取属性值(preComNode.ChildNodes[i], comFields[j]) != 取属性值(matchNode, comFields[j]))
                             {
-                                暂存内容变更(currentTable, itemTitle, comCols[j], 取属性值(preNode, comFields[j]), 取属性值(type.ChildNodes[i], comFields[j]));
+                                暂存内容变更(currentTable, itemTitle, comCols[j], 取属性值(matchNode, comFields[j]), 取属性值(preComNode.ChildNodes[i], comFields[j]));
                             }
                         }
                     }
                 }
-                if (type1 != null)
+                if (currentComNode != null)
                 {
-                    for (int i = type1.ChildNodes.Count - 1; i >= 0; i--)
+                    for (int i = currentComNode.ChildNodes.Count - 1; i >= 0; i--)
                     {
                         // Any child not claimed by a FindChild call above is reported as removed.
-                        if (取属性值(type1.ChildNodes[i], "used") != "true")
+                        if (取属性值(currentComNode.ChildNodes[i], "used") != "true")
                         {
-                            itemTitle = type1.ChildNodes[i].Attributes[itemKey].Value;
+                            itemTitle = currentComNode.ChildNodes[i].Attributes[itemKey].Value;
                             itemName = string.Empty;
                             for (int j = 0; j < comFields.Length; j++)
                             {
-                                itemName += "" + comCols[j] + ":" + 取属性值(type1.ChildNodes[i], comFields[j]) + " ";
+                                itemName += "" + comCols[j] + ":" + 取属性值(currentComNode.ChildNodes[i], comFields[j]) + " ";
                             }
                             暂存减项(currentTable, itemTitle, itemName);
                         }
@@ -484,13 +484,13 @@ namespace NORMERIX.QdBusiness.NanJing
             {
                 int i;
                 string itemName;
-                string itemName1;
+                string itemTitle;
                 string[] comFields = { "Xh", "Dw", "Je", "Bz", "Xmlb" };
                 string[] comCols = { "序号", "单位", "金额", "备注", "项目类别" };
                 for (i = preDw.ChildNodes.Count - 1; i >= 0; i--)
                 {
                     XmlNode matchNode = FindChild(curDw, preDw.ChildNodes[i].Name, "Mc", preDw.ChildNodes[i].Attributes["Mc"].Value);
-                    itemName1 = preDw.ChildNodes[i].Attributes["Mc"].Value;
+                    itemTitle = preDw.ChildNodes[i].Attributes["Mc"].Value;
                     if (curDw != null && matchNode == null)
                     {
                         itemName = string.Empty;
@@ -498,7 +498,7 @@ namespace NORMERIX.QdBusiness.NanJing
                         {
                             itemName += "" + comCols[j] + ":" + 取属性值(preDw.ChildNodes[i], comFields[j]) + " ";
                         }
-                        暂存增项(currentTable, itemName1, itemName);
+                        暂存增项(currentTable, itemTitle, itemName);
                     }
                     else if (matchNode != null)
                     {
@@ -506,7 +506,7 @@ namespace NORMERIX.QdBusiness.NanJing
                         {
                             if (取属性值(preDw.ChildNodes[i], comFields[j]) != 取属性值(matchNode, comFields[j]))
                             {
-                                暂存内容变更(currentTable, itemName1, comCols[j], 取属性值(matchNode, comFields[j]), 取属性值(preDw.ChildNodes[i], comFields[j]));
+                                暂存内容变更(currentTable, itemTitle, comCols[j], 取属性值(matchNode, comFields[j]), 取属性值(preDw.ChildNodes[i], comFields[j]));
                             }
                         }
                     }
@@ -517,21 +517,21 @@ namespace NORMERIX.QdBusiness.NanJing
                     {
                         if (取属性值(curDw.ChildNodes[i], "used") != "true")
                         {
-                            itemName1 = "";
+                            itemTitle = "";
                             if (curDw.ChildNodes[i] != null)
                             {
-                                itemName1 = curDw.ChildNodes[i].Attributes["Mc"].Value;
+                                itemTitle = curDw.ChildNodes[i].Attributes["Mc"].Value;
                             }
                             else
                             {
-                                itemName1 = (curDw.ChildNodes[i].Attributes["Xh"].Value) + " " + (curDw.ChildNodes[i].Attributes["Mc"].Value);
+                                itemTitle = (curDw.ChildNodes[i].Attributes["Xh"].Value) + " " + (curDw.ChildNodes[i].Attributes["Mc"].Value);
                             }
                             itemName = string.Empty;
                             for (int j = 0; j < comFields.Length; j++)
                             {
                                 itemName += "" + comCols[j] + ":" + 取属性值(curDw.ChildNodes[i], comFields[j]) + " ";
                             }
-                            暂存减项(currentTable, itemName1, itemName);
+                            暂存减项(currentTable, itemTitle, itemName);
                         }
                     }
                 }
@@ -545,42 +545,42 @@ namespace NORMERIX.QdBusiness.NanJing
         private void CompareOtherTables(XmlNode preDw, XmlNode curDw)
         {
             currentTable = "其他项目清单与计价表";
-            XmlNode curCs1Node = null;
+            XmlNode curNode = null;
             if (curDw != null)
             {
-                curCs1Node = curDw.SelectSingleNode("Qtxm");
+                curNode = curDw.SelectSingleNode("Qtxm");
             }
-            CompareOtherItems(preDw.SelectSingleNode("Qtxm"), curCs1Node);
+            CompareOtherItems(preDw.SelectSingleNode("Qtxm"), curNode);
             递归经存硬盘();
             currentTable = "暂列金额明细表";
-            curCs1Node = null;
+            curNode = null;
             if (curDw != null)
             {
-                curCs1Node = curDw.SelectSingleNode("Zlje");
+                curNode = curDw.SelectSingleNode("Zlje");
             }
             string[] fields1 = { "Xh", "Dw", "Zdje", "Bz" };
             string[] cols1 = { "序号", "单位", "暂定金额", "备注" };
-            CompareTable(preDw.SelectSingleNode("Zlje"), curCs1Node, "Mc", fields1, cols1);
+            CompareTable(preDw.SelectSingleNode("Zlje"), curNode, "Mc", fields1, cols1);
             递归经存硬盘();
             currentTable = "材料暂估价格表";
-            curCs1Node = null;
+            curNode = null;
             if (curDw != null)
             {
-                curCs1Node = curDw.SelectSingleNode("Clzg");
+                curNode = curDw.SelectSingleNode("Clzg");
             }
             string[] fields2 = { "Xh", "RcjId", "Mc", "Dw", "Ggxh", "Dj", "Bz" };
             string[] cols2 = { "序号", "资源ID", "名称", "单位", "规格型号", "单价", "备注" };
-            CompareTable(preDw.SelectSingleNode("Clzg"), curCs1Node, "Clbh", fields2, cols2);
+            CompareTable(preDw.SelectSingleNode("Clzg"), curNode, "Clbh", fields2, cols2);
             递归经存硬盘();
             currentTable = "专业工程暂估价格表";
-            curCs1Node = null;
+            curNode = null;
             if (curDw != null)
             {
-                curCs1Node = curDw.SelectSingleNode("Zygczg");
+                curNode = curDw.SelectSingleNode("Zygczg");
             }
             string[] fields3 = { "Xh", "Gcnr", "Je", "Bz" };
             string[] cols3 = { "序号", "工程内容", "金额", "备注" };
-            CompareTable(preDw.SelectSingleNode("Zygczg"), curCs1Node, "Mc", fields3, cols3);
+            CompareTable(preDw.SelectSingleNode("Zygczg"), curNode, "Mc", fields3, cols3);
             递归经存硬盘();
             currentTable = "计日工表";
             XmlNode curJrgNode = null;
@@ -596,27 +596,27 @@ namespace NORMERIX.QdBusiness.NanJing
             for (int i = preDw.SelectSingleNode("Jrg").ChildNodes.Count - 1; i >= 0; i--)
             {
                 item = preDw.SelectSingleNode("Jrg").ChildNodes[i];
-                curCs1Node = null;
+                curNode = null;
                 if (curJrgNode != null)
                 {
                     // Without a matching group, CompareTable gets null and reports nothing for
                     // that group's children.
-                    curCs1Node = FindChild(curJrgNode, "JrgBt", "Xh", item.Attributes["Xh"].Value);
+                    curNode = FindChild(curJrgNode, "JrgBt", "Xh", item.Attributes["Xh"].Value);
                 }
                 fields = new string[] { "Xh", "Dw", "Zdsl" };
                 cols = new string[] { "序号", "单位", "暂定数量" };
-                CompareTable(item, curCs1Node, "Xh", fields, cols);
+                CompareTable(item, curNode, "Xh", fields, cols);
             }
             递归经存硬盘();
             currentTable = "总承包服务费计价表";
-            curCs1Node = null;
+            curNode = null;
             if (curDw != null)
             {
-                curCs1Node = curDw.SelectSingleNode("Zcbfwf");
+                curNode = curDw.SelectSingleNode("Zcbfwf");
             }
             string[] fields4 = { "Xh", "Xmjz", "Fwnr", "Fl", "Je" };
             string[] cols4 = { "序号", "项目价值", "范围内容", "费率", "金额" };
-            CompareTable(preDw.SelectSingleNode("Zcbfwf"), curCs1Node, "Mc", fields4, cols4);
+            CompareTable(preDw.SelectSingleNode("Zcbfwf"), curNode, "Mc", fields4, cols4);
             递归经存硬盘();
         }
         /// <summary>
@@ -636,7 +636,7 @@ namespace NORMERIX.QdBusiness.NanJing
                 {
 
                     XmlNode matchNode = FindChild(curDw, preDw.ChildNodes[i].Name, "Mc", preDw.ChildNodes[i].Attributes["Mc"].Value);
-                    string itemName1 = preDw.ChildNodes[i].Attributes["Mc"].Value;
+                    string itemTitle = preDw.ChildNodes[i].Attributes["Mc"].Value;
                     if (curDw != null && matchNode == null)
                     {
                         itemName = string.Empty;
@@ -644,7 +644,7 @@ namespace NORMERIX.QdBusiness.NanJing
                         {
                             itemName += "" + comCols[j] + ":" + 取属性值(preDw.ChildNodes[i], comFields[j]) + " ";
                         }
-                        暂存增项(currentTable, itemName1, itemName);
+                        暂存增项(currentTable, itemTitle, itemName);
                     }
                     else if (matchNode != null && preDw.ChildNodes[i].Name == "GfsjMx")
                     {
@@ -652,7 +652,7 @@ namespace NORMERIX.QdBusiness.NanJing
                         {
                             if (取属性值(preDw.ChildNodes[i], comFields[j]) != 取属性值(matchNode, comFields[j]))
                             {
-                                暂存内容变更(currentTable, itemName1, comCols[j], 取属性值(matchNode, comFields[j]), 取属性值(preDw.ChildNodes[i], comFields[j]));
+                                暂存内容变更(currentTable, itemTitle, comCols[j], 取属性值(matchNode, comFields[j]), 取属性值(preDw.ChildNodes[i], comFields[j]));
                             }
                         }
                     }
@@ -696,44 +696,44 @@ namespace NORMERIX.QdBusiness.NanJing
                 {
                     curDw = curDjb.ChildNodes[i];
                     // Looks up the same unit in xmlPreFile. An empty Dwgcbh never matches.
-                    XmlNode newDw = FindUnit(xmlPreFile, curDw.Attributes["Dwgcbh"].Value);
+                    XmlNode oldDw = FindUnit(xmlPreFile, curDw.Attributes["Dwgcbh"].Value);
                     // E.g. Dwgcmc "土建" and Dwgcbh "01" give "土建 01". Trim drops the space when one
                     // of them is empty.
                     currentUnitName = (curDw.Attributes["Dwgcmc"].Value + " " + curDw.Attributes["Dwgcbh"].Value).Trim();
                     // A unit present only in xmlFile is reported once as a whole. Its contents are
                     // still walked, but with no counterpart they add no rows.
-                    if (xmlPreFile != null && newDw == null)
+                    if (xmlPreFile != null && oldDw == null)
                     {
                         增加行记录("", "", "增项", string.Format("单位工程名称：{0}", curDw.Attributes["Dwgcmc"].Value) + curDw.Attributes["Dwgcbh"].Value, "", "", "", "");
                     }
-                    else if (newDw != null)
+                    else if (oldDw != null)
                     {
                         string[] comFields = { "Dwgcmc", "Gcmc", "SoftName", "Zylb" };
                         string[] comCols = { "单位工程名称", "工程名称", "软件公司", "专业类别" };
 
                         for (int j = 0; j < comFields.Length; j++)
                         {
-                            if (取属性值(curDw, comFields[j]) != 取属性值(newDw, comFields[j]))
+                            if (取属性值(curDw, comFields[j]) != 取属性值(oldDw, comFields[j]))
                             {
-                                内容变更保存数据("工程信息", "", comCols[j], 取属性值(newDw, comFields[j]), 取属性值(curDw, comFields[j]));
+                                内容变更保存数据("工程信息", "", comCols[j], 取属性值(oldDw, comFields[j]), 取属性值(curDw, comFields[j]));
                             }
                         }
                     }
                     // Passed as the third argument. CompareFeeSummary compares these entries
                     // against the xmlPreFile unit's Fywj.
-                    XmlNode preWj = curDw.SelectSingleNode("Fywj");
+                    XmlNode fywj = curDw.SelectSingleNode("Fywj");
                     //费用
-                    CompareFeeSummary(curDw, newDw, preWj);
+                    CompareFeeSummary(curDw, oldDw, fywj);
                     //分部
-                    CompareWorkItems(curDw, newDw);
+                    CompareWorkItems(curDw, oldDw);
                     //措施
-                    CompareMeasures(curDw, newDw);
+                    CompareMeasures(curDw, oldDw);
                     //其他
-                    CompareOtherTables(curDw, newDw);
+                    CompareOtherTables(curDw, oldDw);
                     //规费税金
-                    CompareFeesAndTaxes(curDw, newDw);
+                    CompareFeesAndTaxes(curDw, oldDw);
                     //发包供应材料，
-                    CompareOwnerMaterials(curDw, newDw);
+                    CompareOwnerMaterials(curDw, oldDw);
                 }
             }
             // Reverse pass: units present only in xmlPreFile become a single 减项 row each.
@@ -789,25 +789,25 @@ namespace NORMERIX.QdBusiness.NanJing
         /// reported as removed. Every node carrying that element name must also carry attr.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private XmlNode FindInList(XmlNodeList preNode, string xmlNo, string attr, string attrval)
+        private XmlNode FindInList(XmlNodeList nodeList, string xmlNo, string attr, string attrval)
         {
-            if (preNode != null)
+            if (nodeList != null)
             {
-                for (int i = 0; i < preNode.Count; i++)
+                for (int i = 0; i < nodeList.Count; i++)
                 {
-                    if (preNode[i].Name == xmlNo && preNode[i].Attributes[attr].Value == attrval)
+                    if (nodeList[i].Name == xmlNo && nodeList[i].Attributes[attr].Value == attrval)
                     {
-                        ((XmlElement)preNode[i]).SetAttribute("used", "true");
-                        return preNode[i];
+                        ((XmlElement)nodeList[i]).SetAttribute("used", "true");
+                        return nodeList[i];
                     }
                 }
             }
             return null;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private XmlNodeList FindChildNodes(XmlNodeList preNode, string xmlNo, string attr, string attrval)
+        private XmlNodeList FindChildNodes(XmlNodeList nodeList, string xmlNo, string attr, string attrval)
         {
-            XmlNode node = FindInList(preNode, xmlNo, attr, attrval);
+            XmlNode node = FindInList(nodeList, xmlNo, attr, attrval);
             return node != null ? node.ChildNodes : null;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -849,16 +849,16 @@ namespace NORMERIX.QdBusiness.NanJing
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void 增加行记录(string projectName, string catalogName, string causeName, string itemName, string fieldName, string olValue, string newValue, string otherValue)
         {
-            DataRow catalog = infoModel.NewRow();
-            catalog["Project"] = projectName;
-            catalog["Catalog"] = catalogName;
-            catalog["Cause"] = causeName;
-            catalog["Item"] = itemName;
-            catalog["Field"] = fieldName;
-            catalog["OldValue"] = olValue;
-            catalog["NewValue"] = newValue;
-            catalog["Other"] = otherValue;
-            infoModel.Rows.Add(catalog);
+            DataRow row = infoModel.NewRow();
+            row["Project"] = projectName;
+            row["Catalog"] = catalogName;
+            row["Cause"] = causeName;
+            row["Item"] = itemName;
+            row["Field"] = fieldName;
+            row["OldValue"] = olValue;
+            row["NewValue"] = newValue;
+            row["Other"] = otherValue;
+            infoModel.Rows.Add(row);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void 内容变更保存数据(string catalog, string itemName, string fieldName, string olValue, string newValue)
