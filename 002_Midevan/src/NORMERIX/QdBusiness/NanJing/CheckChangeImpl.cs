@@ -189,11 +189,10 @@ namespace NORMERIX.QdBusiness.NanJing
                 curNode = curDw.SelectSingleNode("Csxm").SelectSingleNode("Csxm2");
             }
             XmlNode preNode = preDw.SelectSingleNode("Csxm").SelectSingleNode("Csxm2");
-            XmlNode currentNode = curNode;
             string itemkey = "Cs";
             string[] fields = { "Xh", "Xmtz", "Gcnr", "Jsgz", "Dw", "Sl" };
             string[] cols = { "序号", "项目特征", "工程内容", "计算规则", "单位", "数量" };
-            CompareTreeTable(preNode, currentNode, itemkey, fields, cols);
+            CompareTreeTable(preNode, curNode, itemkey, fields, cols);
             递归经存硬盘();
         }
         /// <summary>
@@ -212,11 +211,10 @@ namespace NORMERIX.QdBusiness.NanJing
                 curNode = curDw.SelectSingleNode("Qdxm");
             }
             XmlNode preNode = preDw.SelectSingleNode("Qdxm");
-            XmlNode currentNode = curNode;
             string itemkey = "Qd";
             string[] fields = { "Xh", "Mc", "Xmtz", "Gcnr", "Jsgz", "Dw", "Sl" };
             string[] cols = { "序号", "名称", "项目特征", "工程内容", "计算规则", "单位", "数量" };
-            CompareTreeTable(preNode, currentNode, itemkey, fields, cols);
+            CompareTreeTable(preNode, curNode, itemkey, fields, cols);
             递归经存硬盘();
         }
         /// <summary>
@@ -235,11 +233,10 @@ namespace NORMERIX.QdBusiness.NanJing
                     curNode = curDw.SelectSingleNode("Fbrgycl");
                 }
                 XmlNode preNode = preDw.SelectSingleNode("Fbrgycl");
-                XmlNode currentNode = curNode;
                 string itemkey = "Clbh";
                 string[] fields = { "Xh", "RcjId", "Mc", "Ggxh", "Dw", "Dj", "Bz" };
                 string[] cols = { "序号", "资源Id", "名称", "规格型号", "单位", "单价", "备注" };
-                CompareTable(preNode, currentNode, itemkey, fields, cols);
+                CompareTable(preNode, curNode, itemkey, fields, cols);
                 递归经存硬盘();
             }
         }
@@ -770,8 +767,7 @@ namespace NORMERIX.QdBusiness.NanJing
             dt.Columns.Add("Item").Caption = "项目关键信息";
             dt.Columns.Add("Field").Caption = "字段";
             dt.Columns.Add("OldValue").Caption = "旧值";
-            DataColumn oc = dt.Columns.Add("NewValue");
-            oc.Caption = "新值";
+            dt.Columns.Add("NewValue").Caption = "新值";
             dt.Columns.Add("Other").Caption = "其他信息";
             return dt;
         }
@@ -816,14 +812,12 @@ namespace NORMERIX.QdBusiness.NanJing
             // Returns null when there is no document or the id is empty.
             if (preXml != null && gcid != "")
             {
-                XmlNode dg;
                 XmlNode GCJJB = preXml.DocumentElement.SelectSingleNode("JingJiBiao");
                 for (int i = 0; i < GCJJB.ChildNodes.Count; i++)
                 {
                     if (GCJJB.ChildNodes[i].Name == "Gcxx" && GCJJB.ChildNodes[i].Attributes["Dwgcbh"].Value == gcid)
                     {
-                        dg = GCJJB.ChildNodes[i];
-                        return dg;
+                        return GCJJB.ChildNodes[i];
                     }
                 }
             }
