@@ -598,9 +598,9 @@ namespace Midevan.Sys.Common.Util
         public static string GetMachineKey()
         {
             ManagementClass mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
-            ManagementObjectCollection moc2 = mc.GetInstances();
+            ManagementObjectCollection moc = mc.GetInstances();
             string strMac = "";
-            foreach (ManagementObject mo in moc2)
+            foreach (ManagementObject mo in moc)
             {
                 // When several adapters have IP enabled, the last one in WMI order wins.
                 if (bool.Parse(mo["IPEnabled"].ToString()) == true)

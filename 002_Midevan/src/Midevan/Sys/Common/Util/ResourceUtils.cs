@@ -49,30 +49,30 @@ namespace Midevan.Sys.Common.Util {
             }
             // CreateNew throws if the file exists, so the delete above must run first; together
             // they replace any existing file.
-            FileStream ss = new FileStream(m_ToFile,FileMode.CreateNew,FileAccess.Write);
-            int sReat = 1;
-            while(sReat>0)
+            FileStream outStream = new FileStream(m_ToFile,FileMode.CreateNew,FileAccess.Write);
+            int nRead = 1;
+            while(nRead>0)
             {
                 // Read may return fewer than 1024 bytes before the end, so only the returned count
                 // is written and only 0 ends the loop. A 2500-byte resource copies as 1024, 1024,
                 // 452.
-                sReat = stream.Read(bytes, 0, 1024);
-                if (sReat == 0)
+                nRead = stream.Read(bytes, 0, 1024);
+                if (nRead == 0)
                 {
                     break;
                 }
-                else if (sReat < 1024)
+                else if (nRead < 1024)
                 {
-                    ss.Write(bytes, 0, sReat);
+                    outStream.Write(bytes, 0, nRead);
                 }
                 else
                 {
-                    ss.Write(bytes, 0, 1024);
+                    outStream.Write(bytes, 0, 1024);
                 }
             }
             stream.Close();
             // Closing flushes the written bytes and releases the file.
-            ss.Close();
+            outStream.Close();
         }
        
     }
