@@ -54,9 +54,7 @@ namespace Midevan.Sys.Common.Util
         {
             // Removes ASCII spaces, CR, LF and U+3000 everywhere in the string. Tabs are kept, and
             // a null value throws.
-            string retValue = parmValue.Replace(" ","").Replace("\r", "").Replace("\n", "").Replace("\u3000","");
-
-            return retValue;
+            return parmValue.Replace(" ","").Replace("\r", "").Replace("\n", "").Replace("\u3000","");
         }
     }
 }

@@ -187,9 +187,7 @@ namespace Midevan.Sys.Common.Util
 
 					// The text comes from the element's second attribute in document order. An
 					// element with fewer than two attributes makes this line throw.
-					string nodetext = xmlNode.Attributes[1].Value;
-
-					tn.Text = nodetext;
+					tn.Text = xmlNode.Attributes[1].Value;
 
 					//如果有包括子节点
 					tn.Tag = xmlNode;
