@@ -29,7 +29,7 @@ namespace Midevan.Sys.Common.Util
             {
                 // Both sides carry a separator, so the trailing one of path1 is cut. For example,
                 // "C:\a\" and "\b.txt" give "C:\a\b.txt".
-                filePath = path1.Substring(0, path1.LastIndexOf(Path.DirectorySeparatorChar.ToString())).ToString() + path2;
+                filePath = path1.Substring(0, path1.LastIndexOf(Path.DirectorySeparatorChar.ToString())) + path2;
             }
             else if (path1.EndsWith(Path.DirectorySeparatorChar.ToString()) && !path2.StartsWith(Path.DirectorySeparatorChar.ToString()))
             {
@@ -311,7 +311,7 @@ namespace Midevan.Sys.Common.Util
                     XmlAttribute xmlAttr = child.Attributes[attributeName];
                     // The value compare is case-sensitive. A null attributeValue throws as soon as
                     // any node carries the attribute.
-                    if (attributeValue.Equals(xmlAttr.Value.ToString()))
+                    if (attributeValue.Equals(xmlAttr.Value))
                     {
                         retXmlNode = child;
                         break;
@@ -738,7 +738,7 @@ namespace Midevan.Sys.Common.Util
             // The file is read on every call. A missing file throws, and a missing Version node
             // gives a NullReferenceException.
             doc.Load(Application.StartupPath + "\\SystemConfig\\SystemConfig.xml");
-            strReturn = doc.SelectSingleNode("/System/SoftWareInfo/Version").InnerText.ToString();
+            strReturn = doc.SelectSingleNode("/System/SoftWareInfo/Version").InnerText;
             doc = null;
             return strReturn;
         }
