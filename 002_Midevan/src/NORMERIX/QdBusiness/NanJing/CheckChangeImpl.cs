@@ -177,7 +177,7 @@ namespace NORMERIX.QdBusiness.NanJing
             }
             currentTable = "措施项目清单与计价表（一）";
             CompareMeasureList(preDw.SelectSingleNode("Csxm").SelectSingleNode("Csxm1"), curNode);
-            递归经存硬盘();
+            保存暂存行();
             currentTable = "措施项目清单与计价表（二）";
             titlePrefix = "标题 ";
             itemPrefix = "措施 ";
@@ -193,7 +193,7 @@ namespace NORMERIX.QdBusiness.NanJing
             string[] fields = { "Xh", "Xmtz", "Gcnr", "Jsgz", "Dw", "Sl" };
             string[] cols = { "序号", "项目特征", "工程内容", "计算规则", "单位", "数量" };
             CompareTreeTable(preNode, curNode, itemkey, fields, cols);
-            递归经存硬盘();
+            保存暂存行();
         }
         /// <summary>
         /// Work items are a tree of QdBt headings and Qdmx items. This method resets the prefixes,
@@ -215,7 +215,7 @@ namespace NORMERIX.QdBusiness.NanJing
             string[] fields = { "Xh", "Mc", "Xmtz", "Gcnr", "Jsgz", "Dw", "Sl" };
             string[] cols = { "序号", "名称", "项目特征", "工程内容", "计算规则", "单位", "数量" };
             CompareTreeTable(preNode, curNode, itemkey, fields, cols);
-            递归经存硬盘();
+            保存暂存行();
         }
         /// <summary>
         /// Owner-supplied materials are keyed by the Clbh attribute rather than by name.
@@ -237,7 +237,7 @@ namespace NORMERIX.QdBusiness.NanJing
                 string[] fields = { "Xh", "RcjId", "Mc", "Ggxh", "Dw", "Dj", "Bz" };
                 string[] cols = { "序号", "资源Id", "名称", "规格型号", "单位", "单价", "备注" };
                 CompareTable(preNode, curNode, itemkey, fields, cols);
-                递归经存硬盘();
+                保存暂存行();
             }
         }
         /// <summary>
@@ -318,7 +318,7 @@ namespace NORMERIX.QdBusiness.NanJing
                 curNode = curDw.SelectSingleNode("Gfsj");
             }
             CompareFeeTaxItems(preDw.SelectSingleNode("Gfsj"), curNode);
-            递归经存硬盘();
+            保存暂存行();
         }
         /// <summary>
         /// Measure list one: Csxm1Bt headings are compared on Xh only and recursed into; other
@@ -548,7 +548,7 @@ namespace NORMERIX.QdBusiness.NanJing
                 curNode = curDw.SelectSingleNode("Qtxm");
             }
             CompareOtherItems(preDw.SelectSingleNode("Qtxm"), curNode);
-            递归经存硬盘();
+            保存暂存行();
             currentTable = "暂列金额明细表";
             curNode = null;
             if (curDw != null)
@@ -558,7 +558,7 @@ namespace NORMERIX.QdBusiness.NanJing
             string[] fields1 = { "Xh", "Dw", "Zdje", "Bz" };
             string[] cols1 = { "序号", "单位", "暂定金额", "备注" };
             CompareTable(preDw.SelectSingleNode("Zlje"), curNode, "Mc", fields1, cols1);
-            递归经存硬盘();
+            保存暂存行();
             currentTable = "材料暂估价格表";
             curNode = null;
             if (curDw != null)
@@ -568,7 +568,7 @@ namespace NORMERIX.QdBusiness.NanJing
             string[] fields2 = { "Xh", "RcjId", "Mc", "Dw", "Ggxh", "Dj", "Bz" };
             string[] cols2 = { "序号", "资源ID", "名称", "单位", "规格型号", "单价", "备注" };
             CompareTable(preDw.SelectSingleNode("Clzg"), curNode, "Clbh", fields2, cols2);
-            递归经存硬盘();
+            保存暂存行();
             currentTable = "专业工程暂估价格表";
             curNode = null;
             if (curDw != null)
@@ -578,7 +578,7 @@ namespace NORMERIX.QdBusiness.NanJing
             string[] fields3 = { "Xh", "Gcnr", "Je", "Bz" };
             string[] cols3 = { "序号", "工程内容", "金额", "备注" };
             CompareTable(preDw.SelectSingleNode("Zygczg"), curNode, "Mc", fields3, cols3);
-            递归经存硬盘();
+            保存暂存行();
             currentTable = "计日工表";
             XmlNode curJrgNode = null;
             if (curDw != null)
@@ -604,7 +604,7 @@ namespace NORMERIX.QdBusiness.NanJing
                 cols = new string[] { "序号", "单位", "暂定数量" };
                 CompareTable(item, curNode, "Xh", fields, cols);
             }
-            递归经存硬盘();
+            保存暂存行();
             currentTable = "总承包服务费计价表";
             curNode = null;
             if (curDw != null)
@@ -614,7 +614,7 @@ namespace NORMERIX.QdBusiness.NanJing
             string[] fields4 = { "Xh", "Xmjz", "Fwnr", "Fl", "Je" };
             string[] cols4 = { "序号", "项目价值", "范围内容", "费率", "金额" };
             CompareTable(preDw.SelectSingleNode("Zcbfwf"), curNode, "Mc", fields4, cols4);
-            递归经存硬盘();
+            保存暂存行();
         }
         /// <summary>
         /// Every entry is checked for addition and removal, but field changes are reported only for
@@ -755,7 +755,7 @@ namespace NORMERIX.QdBusiness.NanJing
         }
         /// <summary>
         /// Column order matches the eight-element arrays pushed by the 暂存 methods and read back by
-        /// 递归经存硬盘.
+        /// 保存暂存行.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private DataTable ctlBuildModelTable()
@@ -874,7 +874,7 @@ namespace NORMERIX.QdBusiness.NanJing
         /// pending at the call are flushed.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void 递归经存硬盘()
+        private void 保存暂存行()
         {
             int count = pendingRows.Count;
             for (int i = 0; i < count; i++)
