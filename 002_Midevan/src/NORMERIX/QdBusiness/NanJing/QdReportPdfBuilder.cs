@@ -32,7 +32,6 @@ namespace NORMERIX.QdBusiness.NanJing
         {
             int sourceDoc;
             int pageCount;
-            int destPdf;
             int fileSourcePageCount;
             // Determine page counts
             XCPro35_Defs.PXCp_GetPagesCount(iDestDoc, out pageCount);

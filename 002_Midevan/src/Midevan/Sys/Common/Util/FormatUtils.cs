@@ -90,7 +90,6 @@ namespace Midevan.Sys.Common.Util
             string jinE = "";
             string series = "";
             string result = "";
-            string dingWei = "";
             int length;
             string shubol = "";
             string dw = "";
